@@ -1,0 +1,91 @@
+using UnityEngine;
+
+/// <summary>
+/// Explodes once when health, or else enemy armour, reaches zero; it re-arms if that value rises
+/// above zero again.
+/// </summary>
+public class DetonateOnDeath : MonoBehaviour
+{
+    [SerializeField]
+    private float detonationDamage;
+    [SerializeField]
+    private float detonationRange;
+    [SerializeField]
+    private AnimationCurve detonationDamageFalloff;
+    [SerializeField]
+    private LayerMask layerMask;
+    [SerializeField]
+    private ParticleSystem detonationParticle;
+
+    private ExplosionDoDamage edd = new ExplosionDoDamage();
+    private EnemyBehaviourRefactor nmeh;
+    private ObjectHealth objh;
+    private Collider[] colliders = new Collider[30];
+    private bool detonated = false;
+
+    private void Start()
+    {
+        if(TryGetComponent(out nmeh))
+        {
+            nmeh = GetComponent<EnemyBehaviourRefactor>();
+        }
+        if(TryGetComponent(out objh))
+        {
+            objh = GetComponent<ObjectHealth>();
+        }
+    }
+
+    private void Update()
+    {
+        // ObjectHealth takes priority; enemy armour is checked only when no ObjectHealth is
+        // present.
+        if(objh != null)
+        {
+            if (objh.Health <= 0 && !detonated)
+            {
+                Detonation();
+            }
+            if(detonated && objh.Health > 0)
+            {
+                detonated = false;
+            }
+        }
+        else if(nmeh != null)
+        {
+            if (nmeh.ArmourPoints <= 0 && !detonated)
+            {
+                Detonation();
+            }
+            if (detonated && nmeh.ArmourPoints > 0)
+            {
+                detonated = false;
+            }
+        }
+    }
+
+    private void Detonation()
+    {
+        detonated = true;
+
+        if(detonationParticle != null)
+        {
+            detonationParticle.Play();
+        }
+
+        // Limited to 30 colliders. The layerMask field is not passed here, so every layer is hit.
+        int hits = Physics.OverlapSphereNonAlloc(transform.position, detonationRange, colliders);
+
+        if (hits > 0)
+        {
+            for (int i = 0; i < hits; i++)
+            {
+                float dist = Vector3.Distance(transform.position, colliders[i].transform.position);
+                // Damage scales by the falloff curve at distance divided by range; a range of 0
+                // would divide by zero.
+                int damage = (int)(detonationDamage * detonationDamageFalloff.Evaluate((dist / detonationRange)));
+                edd.SendDamage(colliders[i], damage);
+            }
+        }
+
+    }
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// Marker attribute with no members of its own.
+/// </summary>
+public class ReadOnlyAttribute : PropertyAttribute
+{
+
+}

@@ -1,0 +1,97 @@
+using UnityEngine;
+using System.IO;
+
+/// <summary>
+/// One sortie's record; save and load both use the same fixed relative path, so every instance
+/// shares one file.
+/// </summary>
+public class SortieData : MonoBehaviour
+{
+    [Tooltip("Name of the sortie")]
+    [SerializeField] private string sortieName = "";
+    public string SortieName
+    {
+        get => sortieName;
+        set => sortieName = value;
+    }
+
+    [Tooltip("In-game index of the sortie")]
+    [SerializeField] private int sortieIndex = 0;
+
+    [Tooltip("Whether or not the sortie has been unlocked")]
+    [SerializeField] private bool unlocked = false;
+
+    [Tooltip("Name of the sortie's game scene")]
+    [SerializeField] private string sceneName = "";
+
+    [Tooltip("Par time in seconds")]
+    [SerializeField] private float parTime = 180.0f;
+    public float ParTime
+    {
+        get => parTime;
+        set => parTime = value;
+    }
+
+    private float bestTime = 0.0f;
+    public float BestTime
+    {
+        get => bestTime;
+        set => bestTime = value;
+    }
+
+    private int secretsFound = 0;
+    public int SecretsFound
+    {
+        get => secretsFound;
+        set => secretsFound = value;
+    }
+
+    [Header("Object references")]
+    [SerializeField] private GlobalStatsManager statsManager;
+
+    private void Awake()
+    {
+        if(statsManager == null) statsManager = FindObjectOfType<GlobalStatsManager>();
+    }
+
+    private void UpdateAllStats()
+    {
+        // Best time is overwritten with the current timer on every save, not compared against the
+        // stored value.
+        bestTime = statsManager.GetTimer();
+        secretsFound = statsManager.SecretsFoundCurrentSortie;
+    }
+
+    /// <summary>
+    /// Field names are the JSON keys; renaming them makes existing files load with defaults.
+    /// </summary>
+    public class SortieStats
+    {
+        public string s_sortieName;
+        public int i_sortieIndex;
+        public bool b_unlocked;
+        public float f_bestTime;
+        public int i_secretsFound;
+    }
+
+    public void SaveSortieData()
+    {
+        UpdateAllStats();
+        SortieStats stats = new SortieStats {s_sortieName = sortieName, i_sortieIndex = sortieIndex, b_unlocked = unlocked, f_bestTime = bestTime, i_secretsFound = secretsFound};
+        string json = JsonUtility.ToJson(stats);
+        // Throws if the Data folder does not exist relative to the working directory.
+        File.WriteAllText("Data/sortieData.json", json);
+    }
+
+    public void LoadSortieData()
+    {
+        // Throws if the file is missing; there is no fallback to defaults.
+        string rawData = File.ReadAllText("Data/sortieData.json");
+        SortieStats stats = JsonUtility.FromJson<SortieStats>(rawData);
+        sortieName = stats.s_sortieName;
+        sortieIndex = stats.i_sortieIndex;
+        unlocked = stats.b_unlocked;
+        bestTime = stats.f_bestTime;
+        secretsFound = stats.i_secretsFound;
+    }
+}

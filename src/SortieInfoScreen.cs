@@ -1,0 +1,41 @@
+using UnityEngine;
+using UnityEngine.UI;
+using TMPro;
+
+public class SortieInfoScreen : MonoBehaviour
+{
+    [SerializeField] private SortieData sortieData;
+
+    [SerializeField] private TextMeshProUGUI sortieNameText;
+    [SerializeField] private TextMeshProUGUI parTimeText;
+    [SerializeField] private TextMeshProUGUI bestTimeText;
+    [SerializeField] private TextMeshProUGUI secretsText;
+    [SerializeField] private TextMeshProUGUI secretsFoundText;
+    [SerializeField] private bool isUnlocked;
+
+    /// <summary>
+    /// Loads from disk on Awake, so the sortieData reference must be assigned before this object
+    /// wakes.
+    /// </summary>
+    private void Awake()
+    {
+        sortieData.LoadSortieData();
+        sortieNameText.text = sortieData.SortieName;
+
+        float timeInSeconds = sortieData.ParTime;
+        float minutes = Mathf.FloorToInt(timeInSeconds / 60);
+        float seconds = Mathf.FloorToInt(timeInSeconds % 60);
+        // Shows hundredths, though named milliseconds: 185.25 s gives 03:05.25.
+        float milliseconds = (timeInSeconds % 1) * 100;
+        // The "00" format rounds the fraction, so 0.999 shows as 100 rather than 99.
+        parTimeText.text = string.Format("{0:00}:{1:00}.{2:00}", minutes, seconds, milliseconds);
+
+        float timeInSeconds2 = sortieData.BestTime;
+        float minutes2 = Mathf.FloorToInt(timeInSeconds2 / 60);
+        float seconds2 = Mathf.FloorToInt(timeInSeconds2 % 60);
+        float milliseconds2 = (timeInSeconds2 % 1) * 100;
+        bestTimeText.text = string.Format("{0:00}:{1:00}.{2:00}", minutes2, seconds2, milliseconds2);
+
+        secretsFoundText.text = sortieData.SecretsFound.ToString();
+    }
+}
