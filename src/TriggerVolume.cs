@@ -3,12 +3,18 @@ using UnityEngine.Events;
 
 public class TriggerVolume : MonoBehaviour
 {
-    UnityEvent onEnter;
-    UnityEvent onExit;
+    [SerializeField] UnityEvent onEnter;
+    [SerializeField] UnityEvent onExit;
 
 
 
     void OnTriggerEnter(Collider other)
     {
+        onEnter.Invoke();
+    }
+
+    void OnTriggerExit(Collider other)
+    {
+        onExit.Invoke();
     }
 }

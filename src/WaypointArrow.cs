@@ -198,10 +198,6 @@ public class WaypointArrow : MonoBehaviour
 
         private void RotateTowardsTargetPosition()
         {
-            // Replaces targetPosition with the objective's own position, so on multi-target
-            // objectives the off-screen arrow points at that position rather than this waypoint's
-            // target.
-            targetPosition = objective.transform.position;
             toPos = targetPosition;
             // Both ends are set to the same height so the direction lies flat in the XZ plane.
             toPos.y = 1f;

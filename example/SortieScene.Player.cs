@@ -1,0 +1,6 @@
+public static partial class SortieScene
+{
+    static void BuildPlayerAndHud()
+    {
+    }
+}

@@ -1,0 +1,46 @@
+// Stand-in for UnityEngine's renderers, materials, particle systems and sprites: state only, nothing is drawn.
+namespace UnityEngine
+{
+    public class Renderer : Component
+    {
+        public bool enabled = true;
+        public Material material;
+    }
+
+    public class MeshRenderer : Renderer
+    {
+    }
+
+    /// A named placeholder material.
+    public class Material : Object
+    {
+        public Material(string name)
+        {
+            this.name = name;
+        }
+    }
+
+    public class ParticleSystem : Component
+    {
+        public bool isPlaying { get; private set; }
+
+        public void Play() => isPlaying = true;
+    }
+
+    /// A named placeholder sprite.
+    public class Sprite : Object
+    {
+        public static Sprite Create(string name) => new Sprite { name = name };
+    }
+}
+
+namespace UnityEngine.Rendering
+{
+    public enum ShadowCastingMode
+    {
+        Off,
+        On,
+        TwoSided,
+        ShadowsOnly
+    }
+}
