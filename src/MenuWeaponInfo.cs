@@ -38,8 +38,7 @@ public class MenuWeaponInfo : MonoBehaviour
 
         firingType.text = weapon.firingType.ToString();
 
-        // This writes the text of the firing type label component, not a weapon speed.
-        projectileSpeed.text = firingType.ToString();
+        projectileSpeed.text = weapon.projectileSpeed.ToString();
 
         // A second speed is appended only when positive, e.g. 40/80.
         if (weapon.projectileSecondSpeed > 0)

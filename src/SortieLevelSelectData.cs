@@ -9,10 +9,13 @@ public class SortieLevelSelectData : MonoBehaviour
     [SerializeField] private List<SortieData> sortieDatas;
 
     /// <summary>
-    /// Called to refresh all sortie stats; it does nothing at present.
+    /// Refreshes each listed sortie from its saved data.
     /// </summary>
     public void UpdateAllSortieStats()
     {
-        
+        foreach (SortieData sortieData in sortieDatas)
+        {
+            sortieData.LoadSortieData();
+        }
     }
 }
