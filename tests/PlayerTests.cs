@@ -1,0 +1,262 @@
+using System;
+using System.Buffers.Binary;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Text.RegularExpressions;
+using UnityEngine;
+using UnityEngine.InputSystem;
+using Xunit;
+
+/// <summary>
+/// Issue 4: the player's mech, its weapons, the HUD, the pause menu and the tools, from the main
+/// menu's Launch.
+/// </summary>
+public class PlayerTests : GameTest
+{
+    static PlayerController Player => UnityEngine.Object.FindObjectOfType<PlayerController>();
+
+    static BulletController[] Shots => UnityEngine.Object.FindObjectsOfType<BulletController>();
+
+    /// <summary>
+    /// Sortie, the loadout clicks if any, back, Launch.
+    /// </summary>
+    string Launch(params string[] loadout)
+    {
+        Run("click SortieButton");
+        if (loadout.Length > 0)
+        {
+            Run("click LoadoutButton");
+            Run(loadout);
+            Run("press Cancel", "release Cancel");
+        }
+        return Run("click LaunchButton", "wait 0.1");
+    }
+
+    /// <summary>
+    /// The last shown value of a line starting with prefix.
+    /// </summary>
+    static string Last(string printed, string prefix)
+    {
+        return printed.Split('\n').Last(l => l.StartsWith(prefix)).Substring(prefix.Length).Trim();
+    }
+
+    static int Count(string printed, string what)
+    {
+        return Regex.Matches(printed, Regex.Escape(what)).Count;
+    }
+
+    [Fact]
+    public void MoveEasesToFullSpeedAndTheCameraFollows()
+    {
+        Assert.Contains("[Scene] 001 Sortie loaded", Launch());
+        Assert.Equal("1.3 m/s", Last(Run("move -1 0", "show"), "text SpeedText:"));
+        Assert.Equal("10.0 m/s", Last(Run("wait 0.5", "show"), "text SpeedText:"));
+        Vector3 at = Player.transform.position;
+        Assert.True(at.x < -4 && at.y == 0 && at.z == 0);
+        Assert.True(Camera.main.transform.position.x < -2);
+
+        Player.movementType = PlayerController.MovementType.Initial;
+        string shown = Run("move 0 -1", "show");
+        Assert.Equal("10.0 m/s", Last(shown, "text SpeedText:"));
+        Assert.Equal(at.x, Player.transform.position.x, 3);
+        Assert.Equal(-10f / 60, Player.transform.position.z, 3);
+    }
+
+    [Fact]
+    public void BoostMultipliesTheSpeedAndWaitsForItsCooldown()
+    {
+        Launch();
+        Run("move -1 0", "wait 0.5");
+        string boosted = Run("press Boost", "wait 0.05", "show");
+        Assert.Contains("[FMOD] event:/Player/boost\n", boosted);
+        Assert.Equal("50.0 m/s", Last(boosted, "text SpeedText:"));
+        string after = Run("wait 0.3", "show");
+        Assert.Equal("10.0 m/s", Last(after, "text SpeedText:"));
+        Assert.Equal("0.12", Last(after, "slider BoostSlider:"));
+
+        // Held, it boosts again only once the cooldown has ended with the reset sound.
+        Assert.DoesNotContain("Player/boost", Run("wait 2.5"));
+        string reset = Run("wait 0.3", "show");
+        Assert.Matches("boost_reset\n(.|\n)*event:/Player/boost\n", reset);
+        Assert.Equal("50.0 m/s", Last(reset, "text SpeedText:"));
+    }
+
+    [Fact]
+    public void AimFollowsTheCursorAndTheStick()
+    {
+        Launch();
+        string shown = Run("cursor 960 540", "show");
+        Assert.Equal("reticle at (960.00, 540.00, 0.00)", Last(shown, "image Reticle:"));
+        Assert.Equal("(0.00, 1.00, 1.55)", Last(shown, "object AimObject at"));
+
+        Run("cursor 1500 540");
+        Transform model = Find<Transform>("PlayerModelParent");
+        Vector3 toAim = Find<Transform>("AimObject").position - model.position;
+        Assert.True(toAim.x > 10);
+        Assert.True(Vector3.Distance(model.forward, new Vector3(toAim.x, 0, toAim.z).normalized) < 0.001f);
+
+        // The stick carries on from the cursor, and the cursor from the stick.
+        shown = Run("stick 1 0", "wait 0.5", "show");
+        Assert.StartsWith("reticle at (1758.3", Last(shown, "image Reticle:"));
+        Assert.True(Find<Transform>("AimObject").position.x > toAim.x);
+        Run("cursor 100 100");
+        Assert.Equal(1758.3f, Mouse.current.position.ReadValue().x, 1);
+    }
+
+    [Fact]
+    public void WeaponsFireBulletsAndMissilesFromThePool()
+    {
+        Launch();
+        string burst = Run("cursor 960 363", "press FireRight", "wait 0.2", "show");
+        Assert.Equal(3, Count(burst, "Burst Gun says \"BANG!\""));
+        Assert.Equal("117/120", Last(burst, "text RightWeaponText:"));
+        Vector3[] before = Shots.Select(b => b.transform.position).ToArray();
+        Run("wait 0.1");
+        Vector3[] after = Shots.Select(b => b.transform.position).ToArray();
+        Assert.Equal(3, after.Length);
+        Assert.All(after, p => Assert.Equal(1f, p.y));
+        Assert.All(before.Zip(after), p => Assert.Equal(50f * 6 / 60, Vector3.Distance(p.First, p.Second), 1));
+
+        // The missile climbs to height 10, dives onto the aim point and its splash reaches the mech.
+        Run("wait 8");
+        Vector3 target = Find<Transform>("AimObject").position;
+        string fired = Run("press FireLeft");
+        Assert.Contains("Missile Pod says \"BANG!\"", fired);
+        BulletController missile = Shots.Single();
+        float top = 0;
+        for (int i = 0; i < 60 && missile.gameObject.activeSelf; i++)
+        {
+            top = Math.Max(top, missile.transform.position.y);
+            Run("wait 0.017");
+        }
+        Assert.Equal(10, top, 3);
+        Assert.Contains("Bullet hit target", Printed);
+        int damage = (int)(100 * (1 - Vector3.Distance(target, Player.transform.position) / 5));
+        Assert.InRange(damage, 1, 99);
+        string shown = Run("wait 0.017", "show");
+        Assert.Equal((1000 - damage) + "/1000", Last(shown, "text APText:"));
+        Assert.Equal("11/12", Last(shown, "text LeftWeaponText:"));
+
+        // With no ammunition left nothing fires.
+        Player.primaryWeapon.CurrentAmmunition = 0;
+        Assert.DoesNotContain("BANG", Run("release FireRight", "press FireRight", "wait 1"));
+    }
+
+    [Fact]
+    public void TheChosenLoadoutReplacesThePlaceholders()
+    {
+        Launch("click BulwarkButton", "click PrimaryMachineGunButton", "click SecondaryBurstGunButton");
+        string shown = Run("show");
+        Assert.Contains("object Bulwark Model(Clone) at (0.00, 1.00, 0.00)", shown);
+        Assert.Contains("object Machine Gun Model(Clone)", shown);
+        Assert.Contains("object Burst Gun Model(Clone)", shown);
+        Assert.DoesNotContain("PlayerMechModel", shown);
+        Assert.DoesNotContain("WeaponModel", shown);
+        Assert.Equal("1500/1500", Last(shown, "text APText:"));
+        Assert.Equal("300/300", Last(shown, "text RightWeaponText:"));
+        Assert.Equal("120/120", Last(shown, "text LeftWeaponText:"));
+        Assert.Equal("7.0 m/s", Last(Run("move -1 0", "wait 0.5", "show"), "text SpeedText:"));
+        Assert.Equal("28.0 m/s", Last(Run("press Boost", "wait 0.05", "show"), "text SpeedText:"));
+    }
+
+    [Fact]
+    public void TheHudShowsAmmoArmourObjectiveTimerSpeedAndBars()
+    {
+        Launch();
+        string shown = Run("move 0 -1", "press Boost", "press FireRight", "wait 0.5", "show");
+        Assert.Equal("12/12", Last(shown, "text LeftWeaponText:"));
+        Assert.Equal("117/120", Last(shown, "text RightWeaponText:"));
+        Assert.Equal("1000/1000", Last(shown, "text APText:"));
+        Assert.Equal(UnityEngine.Object.FindObjectOfType<ObjectiveManager>().GetCurrentObjective().ObjectiveName, Last(shown, "text ObjectiveText:"));
+        Assert.Matches(@"^00:00\.[5-9]\d$", Last(shown, "text TimerText:"));
+        Assert.Equal("10.0 m/s", Last(shown, "text SpeedText:"));
+        Assert.Equal("1", Last(shown, "slider ApValueSlider:"));
+        Assert.Equal("0.18", Last(shown, "slider BoostSlider:"));
+        Assert.Matches(@"^01:0\d\.\d\d$", Last(Run("move 0 0", "wait 62", "show"), "text TimerText:"));
+    }
+
+    [Fact]
+    public void PauseStopsTimeAndItsButtonsResumeRestartAndQuit()
+    {
+        Launch();
+        string timer = Last(Run("press Pause", "show"), "text TimerText:");
+        string paused = Run("wait 1", "press FireRight", "press Boost", "press Activate", "show");
+        Assert.Contains("timeScale: 0 | cursor: None visible", paused);
+        Assert.Contains("text PauseTitle: Paused", paused);
+        Assert.Equal(timer, Last(paused, "text TimerText:"));
+        string resumed = Run("release Pause", "press Pause", "wait 0.5", "show");
+        Assert.Contains("timeScale: 1 | cursor: Confined hidden", resumed);
+        Assert.DoesNotContain("Paused", resumed);
+        Assert.DoesNotContain("BANG", resumed);
+        Assert.DoesNotContain("Player/boost", resumed);
+        Assert.False(Player.activate);
+
+        Run("release Pause", "press Pause", "click ResumeButton");
+        Assert.Equal(1, Time.timeScale);
+        Assert.Contains("[Scene] 001 Sortie loaded", Run("release Pause", "press Pause", "click RestartButton"));
+        Assert.Equal(1, Time.timeScale);
+        Assert.Contains("scene: 000 MainMenu | time: ", Run("release Pause", "press Pause", "click QuitToMenuButton", "show"));
+        Assert.Equal(1, Time.timeScale);
+        Launch();
+        Assert.Contains("[Steam] Shutdown", Run("release Pause", "press Pause", "click QuitGameButton"));
+        Assert.True(Engine.HasQuit);
+    }
+
+    [Fact]
+    public void PrintWritesAScreenshotAtTheChosenSize()
+    {
+        Launch();
+        Find<InEngineScreenshot>("InEngineScreenshot").Set("size", InEngineScreenshot.Resolutions._2160p);
+        Match logged = Regex.Match(Run("key Print"), @"Screenshot captured: (Screenshots/Mechdivers_Screenshot [0-9a-f-]{36}\.png)");
+        Assert.True(logged.Success);
+        byte[] png = File.ReadAllBytes(Path.Combine(folder, logged.Groups[1].Value));
+        Assert.Equal(3840, BinaryPrimitives.ReadInt32BigEndian(png.AsSpan(16)));
+        Assert.Equal(2160, BinaryPrimitives.ReadInt32BigEndian(png.AsSpan(20)));
+    }
+
+    [Fact]
+    public void ToolsReportTheMouseAndSumVectors()
+    {
+        Launch();
+        Run("cursor 300 400");
+        Assert.Equal(new Vector2(300, 400), Find<ReportMousePosition>("ReportMousePosition").mousePosition);
+        Vector3SumTool tool = Find<Vector3SumTool>("Vector3SumTool").Set("vec3One", new Vector3(1, 3, 5)).Set("vec3Two", new Vector3(3, 1, -1));
+        Run("wait 0.02");
+        Assert.Equal(new Vector3(4, 4, 4), Build.Get<Vector3>(tool, "vec3Sum"));
+        Assert.Equal(new Vector3(2, 2, 2), Build.Get<Vector3>(tool, "vec3Average"));
+    }
+
+    [Fact]
+    public void OnlyAutomaticWeaponsRefireWhileTheTriggerIsHeld()
+    {
+        Launch("click PrimaryMachineGunButton");
+        Assert.Equal(1, Count(Run("press FireLeft", "wait 2.5"), "Missile Pod says"));
+        Assert.Equal(1, Count(Run("release FireLeft", "press FireLeft"), "Missile Pod says"));
+        Assert.InRange(Count(Run("press FireRight", "wait 1"), "Machine Gun says"), 8, 11);
+    }
+
+    [Fact]
+    public void ABurstFiresItsRoundsCooldownShotApartThenWaits()
+    {
+        Launch();
+        var times = new List<float>();
+        Run("press FireRight");
+        times.Add(Time.time);
+        for (int i = 0; i < 60; i++)
+        {
+            if (Run("wait 0.017").Contains("BANG")) times.Add(Time.time);
+        }
+        Assert.Equal(3, times.Count);
+        Assert.All(new[] { times[1] - times[0], times[2] - times[1] }, gap => Assert.InRange(gap, 0.049f, 0.07f));
+        Assert.Equal(117, Player.primaryWeapon.CurrentAmmunition);
+    }
+
+    [Fact]
+    public void TheVirtualMouseStaysSixteenPixelsInsideTheScreen()
+    {
+        Launch();
+        Assert.Equal("reticle at (16.00, 16.00, 0.00)", Last(Run("stick -1 -1", "wait 0.1", "show"), "image Reticle:"));
+        Assert.Equal("reticle at (1904.00, 1064.00, 0.00)", Last(Run("stick 1 1", "wait 4", "show"), "image Reticle:"));
+    }
+}
