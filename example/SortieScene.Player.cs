@@ -25,7 +25,8 @@ public static partial class SortieScene
         player = Make.Obj("Player");
         player.tag = "Player";
         player.layer = 8;
-        player.Add<CharacterController>(("center", new Vector3(0, 1, 0)));
+        // An enemy's sightline passes 2 units above the player's feet, so the mech stands 3 tall.
+        player.Add<CharacterController>(("center", new Vector3(0, 1.5f, 0)), ("height", 3f));
         player.Add<PlayerInput>(("actions", Assets.Actions), ("defaultActionMap", "Player"), ("m_CurrentControlScheme", "Keyboard & Mouse"));
         GameObject modelParent = Make.Obj("PlayerModelParent", player.transform, new Vector3(0, 1, 0));
         GameObject mechModel = Make.Obj("PlayerMechModel", modelParent.transform);

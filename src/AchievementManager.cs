@@ -24,9 +24,8 @@ public class AchievementManager : MonoBehaviour
         else
         {
             Destroy(gameObject);
+            return;
         }
-        // This subscription runs even on a duplicate that is being destroyed, so each extra
-        // instance adds another handler.
         SteamUserStats.OnAchievementProgress += AchievementChanged;
     }
 

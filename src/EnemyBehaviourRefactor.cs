@@ -61,10 +61,6 @@ public class EnemyBehaviourRefactor : MonoBehaviour
     [SerializeField] 
     private EnemyValues values;
 
-    /// <summary>
-    /// -1 only skips movement together with zero speed and MovementType.None; see the check in
-    /// Update.
-    /// </summary>
     [Tooltip("Optimal distance to chase player to. 0 will chase to player's exact location. -1 will not move.")]
     [SerializeField]
     private float distanceFromPlayer = 6;
@@ -183,8 +179,7 @@ public class EnemyBehaviourRefactor : MonoBehaviour
                 awareOfPlayer = true;
                 AimAtPlayer();
 
-                // Movement runs unless all three conditions say not to move.
-                if (values.baseSpeed != 0 || distanceFromPlayer != -1 || movementType != MovementType.None)
+                if (values.baseSpeed != 0 && distanceFromPlayer != -1 && movementType != MovementType.None)
                 {
                     Movement();
                 }

@@ -50,8 +50,7 @@ public class EnemyMaterialSet : MonoBehaviour
         }
         if (randomMaterialOnSpawn) 
         {
-            // The upper bound is exclusive, so random picks never choose Grey.
-            int i = Random.Range(0, 4);                        
+            int i = Random.Range(0, 5);                        
             mBase = baseMaterial[i];
             if (doesItHaveAHead)
             {

@@ -55,11 +55,13 @@ public class Item : MonoBehaviour
             {
                 // For example a value of 0.5 with a 120 round maximum restores 60 rounds.
                 player.primaryWeapon.ReplenishAmmo(Mathf.RoundToInt(player.primaryWeapon.MaximumAmmunition * value));
+                player.hasNotPickedUpAmmo = false;
                 pickedUp = true;
             }
             else if (type == ItemType.SecondaryAmmoPack && player.secondaryWeapon.CurrentAmmunition < player.secondaryWeapon.MaximumAmmunition)
             {
                 player.secondaryWeapon.ReplenishAmmo(Mathf.RoundToInt(player.secondaryWeapon.MaximumAmmunition * value));
+                player.hasNotPickedUpAmmo = false;
                 pickedUp = true;
             }
         }

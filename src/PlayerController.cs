@@ -91,7 +91,7 @@ public class PlayerController : MonoBehaviour
 
     // achievements
     bool hasNotTakenDamage = true;
-    bool hasNotPickedUpAmmo = true;
+    internal bool hasNotPickedUpAmmo = true;
     bool hasNotDashed = true;
 
     [HideInInspector]
@@ -293,6 +293,7 @@ public class PlayerController : MonoBehaviour
 
         // basic movement system
         userInput = (Vector3)(speedMultiplier * values.baseSpeed * move.action.ReadValue<Vector2>());
+        currentSpeed = new Vector2(userInput.x, userInput.y).magnitude;
 
         controller.Move(Time.deltaTime * new Vector3(userInput.x, fall, userInput.y));
 
@@ -311,13 +312,11 @@ public class PlayerController : MonoBehaviour
         // move current direction towards input direction
         direction = Vector3.MoveTowards(direction, input, acceleration * Time.deltaTime);
         userInput = speedMultiplier * values.baseSpeed * transform.TransformVector(direction);
+        currentSpeed = new Vector2(userInput.x, userInput.z).magnitude;
 
         controller.Move(Time.deltaTime * new Vector3(userInput.x, fall, userInput.z));
     }
 
-    /// <summary>
-    /// Never assigned in the shown code, so this always reads 0.
-    /// </summary>
     public float Speed
     {
         get { return currentSpeed; }
@@ -601,7 +600,7 @@ public class PlayerController : MonoBehaviour
         values.armourPointsCurrent -= damage;
         uiAndMisc.DamageText.text = "-" + damage;
         StartCoroutine(DamageNumber());
-        UpdateAPBar();
+        UpdateAPBar(damage);
     }
 
     /// <summary>
@@ -709,7 +708,6 @@ public class PlayerController : MonoBehaviour
         {
             uiAndMisc.GSM.UnlockAchievement(AchievementManager.AchievementsEnum.FlawlessCowboy);
         }
-        // Nothing shown clears this flag, so this check always passes.
         if (hasNotPickedUpAmmo)
         {
             uiAndMisc.GSM.UnlockAchievement(AchievementManager.AchievementsEnum.NotPostScarcityYet);
