@@ -49,19 +49,19 @@ public static class MainMenuScene
 
         // Main: each button shows its menu in place of this one.
         var statsView = statsMenu.AddComponent<StatsMenu>();
-        menus.Set("mainMenuFirst", Button("SortieButton", main.transform, Open(main, sortie, menus.OpenSortieMenu)).gameObject);
-        Button("StatsButton", main.transform, Open(main, statsMenu, () => { statsView.UpdateStats(); menus.OpenStatsMenu(); }));
-        Button("SettingsButton", main.transform, Open(main, settings, menus.OpenSettingsMenu));
-        Button("QuitButton", main.transform, buttons.QuitGame);
+        menus.Set("mainMenuFirst", Button("SortieButton", main.transform, Open(main, sortie, menus.OpenSortieMenu), "Sortie").gameObject);
+        Button("StatsButton", main.transform, Open(main, statsMenu, () => { statsView.UpdateStats(); menus.OpenStatsMenu(); }), "Stats");
+        Button("SettingsButton", main.transform, Open(main, settings, menus.OpenSettingsMenu), "Settings");
+        Button("QuitButton", main.transform, buttons.QuitGame, "Quit");
 
         // Sortie.
         GameObject sortieEntry = UI("Sortie1", sortieSelect.transform);
         var sortieData = sortieEntry.Add<SortieData>(("parTime", 180f), ("sceneName", "001 Sortie"));
         var levels = sortieSelect.Add<SortieLevelSelectData>(("sortieDatas", new List<SortieData> { sortieData }));
         menus.Set("sortieMenuFirst", Button("SortieSelectButton", sortie.transform,
-            Open(sortie, sortieSelect, () => { levels.UpdateAllSortieStats(); menus.OpenSortieSelectMenu(); })).gameObject);
-        Button("LoadoutButton", sortie.transform, Open(sortie, loadout, menus.OpenLoadoutSelectMenu));
-        Choice("LaunchButton", sortie.transform, SpecialSelectionSound.PlayGame, () =>
+            Open(sortie, sortieSelect, () => { levels.UpdateAllSortieStats(); menus.OpenSortieSelectMenu(); }), "Sortie select").gameObject);
+        Button("LoadoutButton", sortie.transform, Open(sortie, loadout, menus.OpenLoadoutSelectMenu), "Loadout");
+        Choice("LaunchButton", sortie.transform, SpecialSelectionSound.PlayGame, "Launch", () =>
         {
             GlobalStatsManager.instance.ResetTimer();
             buttons.PrepScene("001 Sortie");
@@ -79,7 +79,7 @@ public static class MainMenuScene
         GameObject weaponPreview = Obj("WeaponPreview", loadout.transform, new Vector3(3, 0, 0));
         foreach (PlayerStats mech in Assets.Mechs)
         {
-            var button = Choice(mech.mechName + "Button", loadout.transform, SpecialSelectionSound.SelectMech,
+            var button = Choice(mech.mechName + "Button", loadout.transform, SpecialSelectionSound.SelectMech, null,
                 () => PersistentPlayerData.instance.Mech = mech);
             var mechInfo = button.gameObject.Add<MenuMechInfo>(("mech", mech), ("parentForModel", mechPreview));
             Labels(mechInfo, mech.mechName, "mechName", "armourPoints", "baseSpeed", "boostSpeedMultiplier",
@@ -92,7 +92,7 @@ public static class MainMenuScene
             foreach (WeaponStats weapon in Assets.Weapons)
             {
                 string id = mount + weapon.weaponName.Replace(" ", "");
-                var button = Choice(id + "Button", loadout.transform, SpecialSelectionSound.SelectWeapon, () =>
+                var button = Choice(id + "Button", loadout.transform, SpecialSelectionSound.SelectWeapon, null, () =>
                 {
                     if (mount == "Primary") PersistentPlayerData.instance.PrimaryWeapon = weapon;
                     else PersistentPlayerData.instance.SecondaryWeapon = weapon;
@@ -106,7 +106,7 @@ public static class MainMenuScene
 
         // Stats.
         Labels(statsView, "Total", "enemiesKilledText", "objectsDestroyedText", "playerDeathsText", "secretsFoundText", "sortiesCompleteText");
-        menus.Set("statsMenuFirst", Button("StatsRefreshButton", statsMenu.transform, statsView.UpdateStats).gameObject);
+        menus.Set("statsMenuFirst", Button("StatsRefreshButton", statsMenu.transform, statsView.UpdateStats, "Refresh").gameObject);
 
         // Settings: the sliders in the order SettingsManager reads the buses.
         var volumes = new (string name, UnityAction<float> set)[]
@@ -129,14 +129,14 @@ public static class MainMenuScene
         }
         settingsManager.Add<SettingsManager>(("audioSliders", sliders));
         menus.Set("settingsMenuFirst", sliders[0]);
-        Button("SpeakerStereoButton", settings.transform, () => SettingsManager.instance.SetSpeakerOptions(0));
-        Button("SpeakerSurroundButton", settings.transform, () => SettingsManager.instance.SetSpeakerOptions(1));
+        Button("SpeakerStereoButton", settings.transform, () => SettingsManager.instance.SetSpeakerOptions(0), "Stereo");
+        Button("SpeakerSurroundButton", settings.transform, () => SettingsManager.instance.SetSpeakerOptions(1), "Surround");
         var vsync = UI("VSyncToggle", settings.transform).AddComponent<Toggle>();
         vsync.isOn = QualitySettings.vSyncCount > 0;
         vsync.onValueChanged.AddListener(on => SettingsManager.instance.SetVSync(on));
-        Button("EnglishButton", settings.transform, () => SettingsManager.instance.ChangeLocale(0));
-        Button("FrenchButton", settings.transform, () => SettingsManager.instance.ChangeLocale(1));
-        Button("WipeStatsButton", settings.transform, () => SteamManager.instance.WipeStats());
+        Button("EnglishButton", settings.transform, () => SettingsManager.instance.ChangeLocale(0), "English");
+        Button("FrenchButton", settings.transform, () => SettingsManager.instance.ChangeLocale(1), "French");
+        Button("WipeStatsButton", settings.transform, () => SteamManager.instance.WipeStats(), "Wipe stats");
 
         menus.Set("mainMenu", main).Set("sortieMenu", sortie).Set("sortieSelectMenu", sortieSelect)
             .Set("loadoutSelectMenu", loadout).Set("statsMenu", statsMenu).Set("settingsMenu", settings);
@@ -169,7 +169,7 @@ public static class MainMenuScene
     /// <summary>
     /// A button that plays its special selection sound after its choice.
     /// </summary>
-    static UnityEngine.UI.Button Choice(string name, Transform parent, SpecialSelectionSound sound, UnityAction choose)
+    static UnityEngine.UI.Button Choice(string name, Transform parent, SpecialSelectionSound sound, string label, UnityAction choose)
     {
         MenuManager manager = menus;
         SpecialSelectionSoundEnum special = null;
@@ -177,7 +177,7 @@ public static class MainMenuScene
         {
             choose();
             manager.SelectWithSpecialSound(special);
-        });
+        }, label);
         special = button.gameObject.Add<SpecialSelectionSoundEnum>(("state", sound));
         return button;
     }

@@ -70,8 +70,7 @@ public static partial class SortieScene
         stats.Set("sortiesCompleteText", Make.Text("PostGameSortiesComplete", menu.transform));
         var sortie = menu.Add<SortieData>(("sortieName", "Sortie 1"), ("sceneName", "001 Sortie"), ("unlocked", true),
             ("statsManager", Object.FindObjectOfType<GlobalStatsManager>()));
-        Button back = Make.Button("PostGameMenuButton", menu.transform, menuButtons.QuitToMenu);
-        Make.Text("PostGameMenuButtonText", back.transform, "Main menu");
+        Make.Button("PostGameMenuButton", menu.transform, menuButtons.QuitToMenu, "Main menu");
         menu.SetActive(false);
 
         menuButtons.Set("postgameMenu", menu);
@@ -97,6 +96,7 @@ public static partial class SortieScene
     static T Marker<T>(string name, Transform parent, Vector3 position) where T : Objective
     {
         GameObject go = Trigger(Make.Obj(name, parent, position));
+        go.tag = "Objective";
         Make.Mesh(go, "Marker");
         return go.Add<T>(("hasWaypoint", true));
     }
@@ -108,6 +108,7 @@ public static partial class SortieScene
     {
         GameObject go = Trigger(Make.Obj(name, parent, position));
         go.layer = 9;
+        go.tag = "Interactable";
         GameObject model = Make.Obj(name + "Model", go.transform, new Vector3(0, 1, 0));
         Make.Mesh(model, "Switch");
         var interactable = go.Add<InteractableObject>(("objectModel", model), ("translateBy", new Vector3(0, -1, 0)), ("timeToTranslate", 1f));

@@ -78,16 +78,12 @@ public static partial class SortieScene
         Make.Text("PauseTitle", pauseMenu.transform, "Paused");
         GameObject deathScreen = Make.UI("DeathScreen", hud);
         Make.Text("DeathTitle", deathScreen.transform, "Mech destroyed");
-        void MenuButton(string name, string label, Transform menu, UnityAction onClick)
-        {
-            Make.Text(name + "Text", Make.Button(name, menu, onClick).transform, label);
-        }
-        MenuButton("ResumeButton", "Resume", pauseMenu.transform, menuButtons.Resume);
-        MenuButton("RestartButton", "Restart", pauseMenu.transform, menuButtons.Restart);
-        MenuButton("QuitToMenuButton", "Quit to menu", pauseMenu.transform, menuButtons.QuitToMenu);
-        MenuButton("QuitGameButton", "Quit game", pauseMenu.transform, menuButtons.QuitGame);
-        MenuButton("DeathRestartButton", "Restart", deathScreen.transform, menuButtons.Restart);
-        MenuButton("DeathQuitButton", "Quit to menu", deathScreen.transform, menuButtons.QuitToMenu);
+        Make.Button("ResumeButton", pauseMenu.transform, menuButtons.Resume, "Resume");
+        Make.Button("RestartButton", pauseMenu.transform, menuButtons.Restart, "Restart");
+        Make.Button("QuitToMenuButton", pauseMenu.transform, menuButtons.QuitToMenu, "Quit to menu");
+        Make.Button("QuitGameButton", pauseMenu.transform, menuButtons.QuitGame, "Quit game");
+        Make.Button("DeathRestartButton", deathScreen.transform, menuButtons.Restart, "Restart");
+        Make.Button("DeathQuitButton", deathScreen.transform, menuButtons.QuitToMenu, "Quit to menu");
         pauseMenu.SetActive(false);
         deathScreen.SetActive(false);
         menuButtons.Set("pauseMenu", pauseMenu);
