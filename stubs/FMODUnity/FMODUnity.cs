@@ -34,14 +34,7 @@ namespace FMOD.Studio
 
         public RESULT getParameterByName(string name, out float value)
         {
-            return getParameterByName(name, out value, out _);
-        }
-
-        public RESULT getParameterByName(string name, out float value, out float finalvalue)
-        {
-            bool found = parameters.TryGetValue(name, out value);
-            finalvalue = value;
-            return found ? RESULT.OK : RESULT.ERR_EVENT_NOTFOUND;
+            return parameters.TryGetValue(name, out value) ? RESULT.OK : RESULT.ERR_EVENT_NOTFOUND;
         }
     }
 }
@@ -54,14 +47,10 @@ namespace FMODUnity
     {
         public string Path;
 
-        public bool IsNull => string.IsNullOrEmpty(Path);
-
         public static EventReference Find(string path)
         {
             return new EventReference { Path = path };
         }
-
-        public override string ToString() => Path;
     }
 
     public static class RuntimeManager

@@ -63,29 +63,9 @@ namespace Steamworks
 
         public static bool SetStat(string name, int value)
         {
-            return Set(name, value, value.ToString(CultureInfo.InvariantCulture));
-        }
-
-        public static bool SetStat(string name, float value)
-        {
-            return Set(name, value, value.ToString(CultureInfo.InvariantCulture));
-        }
-
-        static bool Set(string name, double value, string text)
-        {
-            Debug.Log("[Steam] SetStat " + name + " = " + text);
+            Debug.Log("[Steam] SetStat " + name + " = " + value.ToString(CultureInfo.InvariantCulture));
             stats[name] = value;
             return true;
-        }
-
-        public static int GetStatInt(string name)
-        {
-            return stats.TryGetValue(name, out double v) ? (int)v : 0;
-        }
-
-        public static float GetStatFloat(string name)
-        {
-            return stats.TryGetValue(name, out double v) ? (float)v : 0f;
         }
 
         public static bool StoreStats()
@@ -138,13 +118,5 @@ namespace Steamworks.Data
             }
             return true;
         }
-
-        public bool Clear()
-        {
-            Debug.Log("[Steam] Clear " + name);
-            return SteamUserStats.unlocked.Remove(name);
-        }
-
-        public override string ToString() => name;
     }
 }

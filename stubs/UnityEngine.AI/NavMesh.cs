@@ -11,11 +11,7 @@ namespace UnityEngine.AI
 
         public bool isStopped { get; set; }
 
-        public Vector3 destination
-        {
-            get => hasTarget ? target : transform.position;
-            set => SetDestination(value);
-        }
+        public Vector3 destination => hasTarget ? target : transform.position;
 
         public bool SetDestination(Vector3 target)
         {

@@ -35,11 +35,8 @@ namespace UnityEngine.EventSystems
 
     public class BaseEventData
     {
-        public EventSystem eventSystem { get; }
-
         public BaseEventData(EventSystem eventSystem)
         {
-            this.eventSystem = eventSystem;
         }
     }
 
@@ -55,7 +52,7 @@ namespace UnityEngine.EventSystems
     {
         private GameObject m_CurrentSelected;
         private bool m_Selecting;
-        public static EventSystem current { get; set; }
+        public static EventSystem current { get; private set; }
         public GameObject currentSelectedGameObject => m_CurrentSelected;
 
         static EventSystem()
@@ -63,14 +60,10 @@ namespace UnityEngine.EventSystems
             Engine.Resetting += () => current = null;
         }
 
+        /// <summary>Sends OnDeselect to the old selection and OnSelect to the new one, if it changes.</summary>
         public void SetSelectedGameObject(GameObject selected)
         {
-            SetSelectedGameObject(selected, new BaseEventData(this));
-        }
-
-        /// <summary>Sends OnDeselect to the old selection and OnSelect to the new one, if it changes.</summary>
-        public void SetSelectedGameObject(GameObject selected, BaseEventData pointer)
-        {
+            BaseEventData pointer = new BaseEventData(this);
             if (m_Selecting)
             {
                 Debug.LogError("Attempting to select " + selected + " while already selecting an object.");
@@ -106,16 +99,8 @@ namespace UnityEngine.EventSystems
     {
         public delegate void EventFunction<T1>(T1 handler, BaseEventData eventData);
 
-        public static EventFunction<IPointerEnterHandler> pointerEnterHandler { get; } = (h, d) => h.OnPointerEnter(ValidateEventData<PointerEventData>(d));
-        public static EventFunction<IPointerExitHandler> pointerExitHandler { get; } = (h, d) => h.OnPointerExit(ValidateEventData<PointerEventData>(d));
-        public static EventFunction<IPointerClickHandler> pointerClickHandler { get; } = (h, d) => h.OnPointerClick(ValidateEventData<PointerEventData>(d));
         public static EventFunction<ISelectHandler> selectHandler { get; } = (h, d) => h.OnSelect(d);
         public static EventFunction<IDeselectHandler> deselectHandler { get; } = (h, d) => h.OnDeselect(d);
-
-        public static T ValidateEventData<T>(BaseEventData data) where T : class
-        {
-            return data as T ?? throw new ArgumentException("Invalid type: " + data?.GetType() + " passed to event expecting " + typeof(T));
-        }
 
         /// <summary>Returns whether any component handled it; exceptions are logged.</summary>
         public static bool Execute<T>(GameObject target, BaseEventData eventData, EventFunction<T> functor) where T : IEventSystemHandler

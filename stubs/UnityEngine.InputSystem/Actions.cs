@@ -8,8 +8,7 @@ namespace UnityEngine.InputSystem
     public enum InputActionType
     {
         Value,
-        Button,
-        PassThrough
+        Button
     }
 
     /// <summary>A binding path of an action and its override.</summary>
@@ -17,7 +16,6 @@ namespace UnityEngine.InputSystem
     {
         public string path;
         public string overridePath;
-        public string effectivePath => string.IsNullOrEmpty(overridePath) ? path : overridePath;
     }
 
     public struct InputControlScheme
@@ -36,7 +34,6 @@ namespace UnityEngine.InputSystem
         internal readonly List<InputControlScheme> m_Schemes = new List<InputControlScheme>();
         public IReadOnlyList<InputActionMap> actionMaps => m_Maps;
         public IReadOnlyList<InputControlScheme> controlSchemes => m_Schemes;
-        public InputAction this[string actionNameOrId] => FindAction(actionNameOrId, true);
 
         public InputActionMap FindActionMap(string nameOrId, bool throwIfNotFound = false)
         {
@@ -77,7 +74,6 @@ namespace UnityEngine.InputSystem
     {
         internal readonly List<InputAction> m_Actions = new List<InputAction>();
         public string name { get; }
-        public InputActionAsset asset { get; internal set; }
         public IReadOnlyList<InputAction> actions => m_Actions;
 
         public InputActionMap(string name = null)
@@ -94,11 +90,6 @@ namespace UnityEngine.InputSystem
             }
             return action;
         }
-
-        public void Enable()
-        {
-            m_Actions.ForEach(a => a.Enable());
-        }
     }
 
     /// <summary>An action: its value is what the host queued, applied at InputSystem.Step.</summary>
@@ -112,9 +103,8 @@ namespace UnityEngine.InputSystem
         public InputActionType type { get; }
         public InputActionMap actionMap { get; internal set; }
         public IReadOnlyList<InputBinding> bindings => m_Bindings;
-        public bool enabled { get; private set; } = true;
         /// <summary>True only during the frame in which it was pressed (or, for a value, changed to non-zero).</summary>
-        public bool triggered => enabled && m_Triggered;
+        public bool triggered => m_Triggered;
 
         public InputAction(string name = null, InputActionType type = InputActionType.Value, string binding = null)
         {
@@ -129,23 +119,6 @@ namespace UnityEngine.InputSystem
         public TValue ReadValue<TValue>() where TValue : struct
         {
             return m_Value is TValue value ? value : default;
-        }
-
-        public bool IsPressed()
-        {
-            return enabled && !InputSystem.IsZero(m_Value);
-        }
-
-        public void Enable()
-        {
-            enabled = true;
-        }
-
-        /// <summary>Disabling resets the value, as Unity cancels the action.</summary>
-        public void Disable()
-        {
-            enabled = false;
-            m_Value = null;
         }
 
         /// <summary>Applies the override path of the given binding to the binding at that index.</summary>
@@ -169,7 +142,7 @@ namespace UnityEngine.InputSystem
     {
         public static InputActionMap AddActionMap(this InputActionAsset asset, string name)
         {
-            InputActionMap map = new InputActionMap(name) { asset = asset };
+            InputActionMap map = new InputActionMap(name);
             asset.m_Maps.Add(map);
             return map;
         }
@@ -240,11 +213,6 @@ namespace UnityEngine.InputSystem
                 }
                 return m_CurrentActionMap;
             }
-            set
-            {
-                m_CurrentActionMap = value;
-                value?.Enable();
-            }
         }
 
         public InputUser user
@@ -261,7 +229,7 @@ namespace UnityEngine.InputSystem
 
         public void SwitchCurrentActionMap(string mapNameOrId)
         {
-            currentActionMap = actions.FindActionMap(mapNameOrId, true);
+            m_CurrentActionMap = actions.FindActionMap(mapNameOrId, true);
         }
 
         /// <summary>Switches to a scheme of the asset and pairs the devices with the user.</summary>

@@ -9,13 +9,7 @@ namespace UnityEngine.InputSystem
     public class InputDevice
     {
         internal bool m_Added;
-        public string name { get; internal set; }
         public bool added => m_Added;
-
-        public InputDevice()
-        {
-            name = GetType().Name;
-        }
     }
 
     /// <summary>A control holding a value; InputState.Change sets it.</summary>
@@ -43,14 +37,8 @@ namespace UnityEngine.InputSystem
 
     public class Gamepad : InputDevice
     {
-        public Vector2Control leftStick { get; } = new Vector2Control();
         public Vector2Control rightStick { get; } = new Vector2Control();
         public static Gamepad current => InputSystem.s_Gamepad;
-    }
-
-    public class Keyboard : InputDevice
-    {
-        public static Keyboard current => InputSystem.s_Keyboard;
     }
 
     /// <summary>Devices, and the per-frame step that applies the host's queued action values.</summary>
@@ -58,11 +46,9 @@ namespace UnityEngine.InputSystem
     {
         internal static Mouse s_Mouse;
         internal static Gamepad s_Gamepad;
-        internal static Keyboard s_Keyboard;
         private static readonly List<InputDevice> s_Devices = new List<InputDevice>();
         private static readonly List<InputAction> s_Pending = new List<InputAction>();
         private static readonly List<InputAction> s_Triggered = new List<InputAction>();
-        public static IReadOnlyList<InputDevice> devices => s_Devices;
 
         static InputSystem()
         {
@@ -70,7 +56,7 @@ namespace UnityEngine.InputSystem
             Reset();
         }
 
-        /// <summary>Fresh Mouse, Gamepad and Keyboard as the current devices; no pending input, no users.</summary>
+        /// <summary>Fresh Mouse and Gamepad as the current devices; no pending input, no users.</summary>
         private static void Reset()
         {
             s_Devices.Clear();
@@ -79,18 +65,16 @@ namespace UnityEngine.InputSystem
             InputUser.s_Paired.Clear();
             s_Mouse = AddDevice<Mouse>();
             s_Gamepad = AddDevice<Gamepad>();
-            s_Keyboard = AddDevice<Keyboard>();
         }
 
-        /// <summary>Adds a device of a layout: "Mouse" or "VirtualMouse", "Gamepad", "Keyboard". It does not become current.</summary>
+        /// <summary>Adds a device of a layout: "Mouse" or "VirtualMouse", "Gamepad". It does not become current.</summary>
         public static InputDevice AddDevice(string layout)
         {
-            InputDevice device = layout.EndsWith("Mouse") ? new Mouse() : layout == "Gamepad" ? new Gamepad() : layout == "Keyboard" ? new Keyboard() : null;
+            InputDevice device = layout.EndsWith("Mouse") ? new Mouse() : layout == "Gamepad" ? new Gamepad() : null;
             if (device == null)
             {
                 throw new ArgumentException("Cannot find layout '" + layout + "'");
             }
-            device.name = layout;
             return AddDevice(device);
         }
 
@@ -148,7 +132,7 @@ namespace UnityEngine.InputSystem
             foreach (InputAction action in s_Pending)
             {
                 object old = action.m_Value;
-                if (!action.enabled || Equals(old, action.m_Queued) || (IsZero(old) && IsZero(action.m_Queued)))
+                if (Equals(old, action.m_Queued) || (IsZero(old) && IsZero(action.m_Queued)))
                 {
                     continue;
                 }
@@ -207,9 +191,7 @@ namespace UnityEngine.InputSystem.Users
         internal static readonly Dictionary<uint, List<InputDevice>> s_Paired = new Dictionary<uint, List<InputDevice>>();
         private static uint s_LastId;
         private uint m_Id;
-        public uint id => m_Id;
         public bool valid => m_Id != 0 && s_Paired.ContainsKey(m_Id);
-        public IReadOnlyList<InputDevice> pairedDevices => valid ? s_Paired[m_Id] : new List<InputDevice>();
 
         internal static InputUser Create()
         {

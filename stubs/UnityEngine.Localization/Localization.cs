@@ -4,29 +4,9 @@ using System.Collections.Generic;
 
 namespace UnityEngine.Localization
 {
-    public struct LocaleIdentifier
-    {
-        public LocaleIdentifier(string code)
-        {
-            Code = code;
-        }
-
-        public string Code { get; }
-
-        public override string ToString() => Code;
-    }
-
     public class Locale
     {
         public string LocaleName { get; set; }
-        public LocaleIdentifier Identifier { get; set; }
-
-        public static Locale CreateLocale(string code, string name)
-        {
-            return new Locale { Identifier = new LocaleIdentifier(code), LocaleName = name };
-        }
-
-        public override string ToString() => LocaleName + " (" + Identifier.Code + ")";
     }
 }
 
@@ -37,15 +17,14 @@ namespace UnityEngine.Localization.Settings
     {
         public List<Locale> Locales { get; } = new List<Locale>
         {
-            Locale.CreateLocale("en", "English"),
-            Locale.CreateLocale("fr", "French"),
+            new Locale { LocaleName = "English" },
+            new Locale { LocaleName = "French" },
         };
     }
 
     /// <summary>A yieldable handle that is already complete.</summary>
     public struct AsyncOperationHandle : IEnumerator
     {
-        public bool IsDone => true;
         public object Current => null;
         public bool MoveNext() => false;
         public void Reset()

@@ -4,7 +4,7 @@ using UnityEngine.Events;
 
 namespace UnityEngine.SceneManagement
 {
-    public enum LoadSceneMode { Single, Additive }
+    public enum LoadSceneMode { Single }
 
     public struct Scene
     {
@@ -56,7 +56,7 @@ namespace UnityEngine
     /// <summary>
     /// Done when the frame's pending scene load has run.
     /// </summary>
-    public class AsyncOperation : YieldInstruction
+    public class AsyncOperation
     {
         public bool isDone { get; internal set; }
     }

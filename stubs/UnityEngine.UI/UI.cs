@@ -9,7 +9,6 @@ namespace UnityEngine.UI
     public class Selectable : MonoBehaviour
     {
         [SerializeField] private bool m_Interactable = true;
-        public bool interactable { get => m_Interactable; set => m_Interactable = value; }
 
         public bool IsInteractable()
         {
@@ -25,7 +24,7 @@ namespace UnityEngine.UI
         }
 
         [SerializeField] private ButtonClickedEvent m_OnClick = new ButtonClickedEvent();
-        public ButtonClickedEvent onClick { get => m_OnClick; set => m_OnClick = value; }
+        public ButtonClickedEvent onClick => m_OnClick;
 
         public virtual void OnPointerClick(PointerEventData eventData)
         {
@@ -79,23 +78,15 @@ namespace UnityEngine.UI
 
         [SerializeField] private float m_MinValue;
         [SerializeField] private float m_MaxValue = 1;
-        [SerializeField] private bool m_WholeNumbers;
         [SerializeField] private float m_Value;
         [SerializeField] private SliderEvent m_OnValueChanged = new SliderEvent();
-        public SliderEvent onValueChanged { get => m_OnValueChanged; set => m_OnValueChanged = value; }
-        public float minValue { get => m_MinValue; set { m_MinValue = value; Set(m_Value); } }
-        public float maxValue { get => m_MaxValue; set { m_MaxValue = value; Set(m_Value); } }
-        public bool wholeNumbers { get => m_WholeNumbers; set { m_WholeNumbers = value; Set(m_Value); } }
+        public SliderEvent onValueChanged => m_OnValueChanged;
         /// <summary>Clamped to minValue..maxValue; a change fires onValueChanged.</summary>
         public float value { get => m_Value; set => Set(value); }
 
         private void Set(float input)
         {
             float newValue = Mathf.Clamp(input, m_MinValue, m_MaxValue);
-            if (m_WholeNumbers)
-            {
-                newValue = Mathf.Round(newValue);
-            }
             if (newValue != m_Value)
             {
                 m_Value = newValue;

@@ -35,16 +35,9 @@ namespace UnityEngine
             }
         }
 
-        public int length => keys.Length;
-
         public static AnimationCurve Linear(float timeStart, float valueStart, float timeEnd, float valueEnd)
         {
             return new AnimationCurve(new Keyframe(timeStart, valueStart), new Keyframe(timeEnd, valueEnd));
-        }
-
-        public int AddKey(float time, float value)
-        {
-            return AddKey(new Keyframe(time, value));
         }
 
         /// <summary>Inserts the key in time order; -1 if a key already has that time.</summary>

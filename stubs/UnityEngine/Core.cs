@@ -68,11 +68,6 @@ namespace UnityEngine
             return Serializer.Instantiate(original, parent, false, default, default);
         }
 
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
-        {
-            return Serializer.Instantiate(original, null, true, position, rotation);
-        }
-
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object
         {
             return Serializer.Instantiate(original, parent, true, position, rotation);
@@ -131,14 +126,9 @@ namespace UnityEngine
     {
         public static T CreateInstance<T>() where T : ScriptableObject
         {
-            return (T)CreateInstance(typeof(T));
-        }
-
-        public static ScriptableObject CreateInstance(Type type)
-        {
-            var so = (ScriptableObject)Activator.CreateInstance(type, true);
+            var so = (T)Activator.CreateInstance(typeof(T), true);
             Serializer.FillDefaults(so, 0);
-            so.name = type.Name;
+            so.name = typeof(T).Name;
             return so;
         }
     }
@@ -151,8 +141,6 @@ namespace UnityEngine
 
         public string tag = "Untagged";
         public int layer;
-
-        public GameObject() : this("New Game Object") { }
 
         public GameObject(string name, params Type[] components)
         {
@@ -167,7 +155,6 @@ namespace UnityEngine
         }
 
         public Transform transform => (Transform)components[0];
-        public GameObject gameObject => this;
         public bool activeSelf => m_IsActive;
         public bool activeInHierarchy => !destroyed && m_IsActive && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
 
@@ -231,11 +218,6 @@ namespace UnityEngine
             return default;
         }
 
-        public T GetComponentInChildren<T>(bool includeInactive = false)
-        {
-            return GetComponentsInChildren<T>(includeInactive).FirstOrDefault();
-        }
-
         public T[] GetComponentsInChildren<T>(bool includeInactive = false)
         {
             var found = new List<T>();
@@ -282,21 +264,12 @@ namespace UnityEngine
             set { m_GameObject.name = value; }
         }
 
-        public string tag
-        {
-            get { return m_GameObject.tag; }
-            set { m_GameObject.tag = value; }
-        }
+        public string tag => m_GameObject.tag;
 
         public bool CompareTag(string tag) => m_GameObject.CompareTag(tag);
         public T GetComponent<T>() => m_GameObject.GetComponent<T>();
-        public Component GetComponent(Type type) => m_GameObject.GetComponent(type);
-        public T[] GetComponents<T>() => m_GameObject.GetComponents<T>();
         public bool TryGetComponent<T>(out T component) => m_GameObject.TryGetComponent(out component);
-        public T GetComponentInParent<T>() => m_GameObject.GetComponentInParent<T>();
-        public T GetComponentInChildren<T>(bool includeInactive = false) => m_GameObject.GetComponentInChildren<T>(includeInactive);
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => m_GameObject.GetComponentsInChildren<T>(includeInactive);
-        public void SendMessage(string methodName, object value = null) => m_GameObject.SendMessage(methodName, value);
     }
 
     public class Behaviour : Component
@@ -316,8 +289,6 @@ namespace UnityEngine
                 }
             }
         }
-
-        public bool isActiveAndEnabled => m_Enabled && !destroyed && gameObject.activeInHierarchy;
     }
 
     public class MonoBehaviour : Behaviour
@@ -335,54 +306,24 @@ namespace UnityEngine
             if (routine != null) routine.done = true;
         }
 
-        public void StopCoroutine(IEnumerator routine)
-        {
-            foreach (Coroutine co in Engine.coroutines.Where(c => c.owner == this && c.routine == routine))
-            {
-                co.done = true;
-            }
-        }
-
-        public void StopAllCoroutines()
-        {
-            Engine.StopCoroutines(this);
-        }
-
         public void Invoke(string methodName, float time)
         {
             Engine.invokes.Add(new Engine.Invocation { owner = this, method = methodName, due = Time.timeAsDouble + time });
-        }
-
-        public void CancelInvoke()
-        {
-            Engine.invokes.RemoveAll(i => i.owner == this);
         }
 
         public void CancelInvoke(string methodName)
         {
             Engine.invokes.RemoveAll(i => i.owner == this && i.method == methodName);
         }
-
-        public bool IsInvoking(string methodName)
-        {
-            return Engine.invokes.Any(i => i.owner == this && i.method == methodName);
-        }
-
-        public static void print(object message)
-        {
-            Debug.Log(message);
-        }
     }
 
-    public class YieldInstruction { }
-
-    public class WaitForSeconds : YieldInstruction
+    public class WaitForSeconds
     {
         internal readonly float seconds;
         public WaitForSeconds(float seconds) { this.seconds = seconds; }
     }
 
-    public class WaitForSecondsRealtime : YieldInstruction
+    public class WaitForSecondsRealtime
     {
         internal readonly float seconds;
         public WaitForSecondsRealtime(float time) { seconds = time; }
@@ -391,26 +332,23 @@ namespace UnityEngine
     /// <summary>
     /// A running routine: a stack of enumerators, so a yielded IEnumerator runs nested.
     /// </summary>
-    public sealed class Coroutine : YieldInstruction
+    public sealed class Coroutine
     {
         internal readonly MonoBehaviour owner;
-        internal readonly IEnumerator routine;
         readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
         internal bool done;
         double resumeTime = -1, resumeRealtime = -1;
-        Coroutine waitingFor;
         AsyncOperation waitingOp;
         int steppedFrame;
 
         internal Coroutine(MonoBehaviour owner, IEnumerator routine)
         {
             this.owner = owner;
-            this.routine = routine;
             stack.Push(routine);
         }
 
         internal bool Ready => steppedFrame < Time.frameCount && Time.timeAsDouble >= resumeTime && Time.realtimeSinceStartupAsDouble >= resumeRealtime
-            && (waitingFor == null || waitingFor.done) && (waitingOp == null || waitingOp.isDone);
+            && (waitingOp == null || waitingOp.isDone);
 
         /// <summary>
         /// Runs the routine up to its next yield; exceptions end it and are printed.
@@ -419,7 +357,6 @@ namespace UnityEngine
         {
             steppedFrame = Time.frameCount;
             resumeTime = resumeRealtime = -1;
-            waitingFor = null;
             waitingOp = null;
             while (!done)
             {
@@ -448,9 +385,6 @@ namespace UnityEngine
                         return;
                     case WaitForSecondsRealtime r:
                         resumeRealtime = Time.realtimeSinceStartupAsDouble + r.seconds;
-                        return;
-                    case Coroutine c:
-                        waitingFor = c;
                         return;
                     case AsyncOperation op:
                         waitingOp = op;

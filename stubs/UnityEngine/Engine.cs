@@ -353,12 +353,9 @@ namespace UnityEngine
         }
 
         public static float deltaTime { get; private set; }
-        public static float unscaledDeltaTime => 1f / 60;
         public static float time => (float)clock;
         public static double timeAsDouble => clock;
-        public static float realtimeSinceStartup => (float)realtime;
         public static double realtimeSinceStartupAsDouble => realtime;
-        public static float unscaledTime => (float)realtime;
         public static int frameCount { get; private set; }
 
         internal static void Advance()
@@ -385,11 +382,6 @@ namespace UnityEngine
             Console.WriteLine(message);
         }
 
-        public static void LogWarning(object message)
-        {
-            Console.WriteLine(message);
-        }
-
         public static void LogError(object message)
         {
             Console.WriteLine(message);
@@ -408,7 +400,6 @@ namespace UnityEngine
     public static class Application
     {
         public static bool isEditor => false;
-        public static bool isPlaying => true;
 
         /// <summary>
         /// Takes effect at the end of the frame, after OnApplicationQuit.

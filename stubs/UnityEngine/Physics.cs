@@ -56,16 +56,6 @@ namespace UnityEngine
         internal override void Shape(out Vector3 lo, out Vector3 hi, out float r) => Round(center, radius, 0, out lo, out hi, out r);
     }
 
-    /// Vertical capsules only.
-    public class CapsuleCollider : Collider
-    {
-        public Vector3 center;
-        public float radius = 0.5f;
-        public float height = 2;
-
-        internal override void Shape(out Vector3 lo, out Vector3 hi, out float r) => Round(center, radius, height, out lo, out hi, out r);
-    }
-
     /// A vertical capsule; Move stops its fall on the top of a solid collider beneath it. No wall collision.
     public class CharacterController : Collider
     {
@@ -116,8 +106,6 @@ namespace UnityEngine
             this.origin = origin;
             this.direction = direction.normalized;
         }
-
-        public Vector3 GetPoint(float distance) => origin + direction * distance;
     }
 
     public struct RaycastHit
@@ -125,8 +113,6 @@ namespace UnityEngine
         public Vector3 point;
         public float distance;
         public Collider collider;
-
-        public Transform transform => collider == null ? null : collider.transform;
     }
 
     /// Queries over the enabled colliders of active objects; triggers count too.
@@ -324,12 +310,6 @@ namespace UnityEngine
         private static readonly string[] names = { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "" };
         [SerializeField] private int m_Mask;
 
-        public int value
-        {
-            get => m_Mask;
-            set => m_Mask = value;
-        }
-
         public static implicit operator int(LayerMask mask) => mask.m_Mask;
 
         public static implicit operator LayerMask(int intVal) => new LayerMask { m_Mask = intVal };
@@ -346,8 +326,6 @@ namespace UnityEngine
         }
 
         public static int NameToLayer(string layerName) => string.IsNullOrEmpty(layerName) ? -1 : Array.IndexOf(names, layerName);
-
-        public static string LayerToName(int layer) => layer >= 0 && layer < 32 ? names[layer] : "";
 
         /// Host: names a user layer, as the project's tag manager does.
         public static void SetLayerName(int layer, string name) => names[layer] = name;

@@ -48,10 +48,6 @@ namespace UnityEngine
                 }
                 return new Vector3(Degrees(ex), Degrees(ey), Degrees(ez));
             }
-            set
-            {
-                this = Euler(value);
-            }
         }
 
         public Quaternion normalized
@@ -133,12 +129,6 @@ namespace UnityEngine
             return new Quaternion((f.x + r.z) / t, (f.y + u.z) / t, t / 4f, (r.y - u.x) / t);
         }
 
-        public static Quaternion Inverse(Quaternion q)
-        {
-            float n = Dot(q, q);
-            return n == 0f ? q : new Quaternion(-q.x / n, -q.y / n, -q.z / n, q.w / n);
-        }
-
         public static float Dot(Quaternion a, Quaternion b)
         {
             return a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w;
@@ -148,11 +138,6 @@ namespace UnityEngine
         {
             float d = Math.Min(Math.Abs(Dot(a, b)), 1f);
             return d > 1f - kEpsilon ? 0f : (float)(Math.Acos(d) * 2.0 * 180.0 / Math.PI);
-        }
-
-        public static Quaternion Slerp(Quaternion a, Quaternion b, float t)
-        {
-            return SlerpUnclamped(a, b, Mathf.Clamp01(t));
         }
 
         public static Quaternion SlerpUnclamped(Quaternion a, Quaternion b, float t)
@@ -196,9 +181,6 @@ namespace UnityEngine
             Vector3 c = Vector3.Cross(u, v);
             return v + 2f * q.w * c + 2f * Vector3.Cross(u, c);
         }
-
-        public static bool operator ==(Quaternion a, Quaternion b) => Dot(a, b) > 1f - kEpsilon;
-        public static bool operator !=(Quaternion a, Quaternion b) => !(a == b);
 
         public override bool Equals(object other)
         {

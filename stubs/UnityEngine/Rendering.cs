@@ -1,14 +1,10 @@
 // Stand-in for UnityEngine's renderers, materials, particle systems and sprites: state only, nothing is drawn.
 namespace UnityEngine
 {
-    public class Renderer : Component
+    public class MeshRenderer : Component
     {
         public bool enabled = true;
         public Material material;
-    }
-
-    public class MeshRenderer : Renderer
-    {
     }
 
     /// A named placeholder material.
@@ -36,11 +32,5 @@ namespace UnityEngine
 
 namespace UnityEngine.Rendering
 {
-    public enum ShadowCastingMode
-    {
-        Off,
-        On,
-        TwoSided,
-        ShadowsOnly
-    }
+    public enum ShadowCastingMode { }
 }

@@ -5,27 +5,19 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum Space { World, Self }
-
     public class Transform : Component, IEnumerable
     {
         [SerializeField] private Vector3 m_LocalPosition;
         [SerializeField] private Quaternion m_LocalRotation = Quaternion.identity;
-        [SerializeField] private Vector3 m_LocalScale = Vector3.one;
         internal Transform m_Parent;
         internal readonly List<Transform> children = new List<Transform>();
 
         static Quaternion Inverse(Quaternion q) => new Quaternion(-q.x, -q.y, -q.z, q.w);
 
-        public Transform parent
-        {
-            get { return m_Parent; }
-            set { SetParent(value, true); }
-        }
+        public Transform parent => m_Parent;
 
         public Transform root => m_Parent == null ? this : m_Parent.root;
         public int childCount => children.Count;
-        public Transform GetChild(int index) => children[index];
 
         public Vector3 localPosition
         {
@@ -39,12 +31,6 @@ namespace UnityEngine
             set { m_LocalRotation = value; }
         }
 
-        public Vector3 localScale
-        {
-            get { return m_LocalScale; }
-            set { m_LocalScale = value; }
-        }
-
         public Vector3 position
         {
             get { return m_Parent == null ? m_LocalPosition : m_Parent.position + m_Parent.rotation * m_LocalPosition; }
@@ -55,12 +41,6 @@ namespace UnityEngine
         {
             get { return m_Parent == null ? m_LocalRotation : m_Parent.rotation * m_LocalRotation; }
             set { m_LocalRotation = m_Parent == null ? value : Inverse(m_Parent.rotation) * value; }
-        }
-
-        public Vector3 eulerAngles
-        {
-            get { return rotation.eulerAngles; }
-            set { rotation = Quaternion.Euler(value); }
         }
 
         public Vector3 localEulerAngles
@@ -92,9 +72,9 @@ namespace UnityEngine
             }
         }
 
-        public void Translate(Vector3 translation, Space relativeTo = Space.Self)
+        public void Translate(Vector3 translation)
         {
-            position += relativeTo == Space.Self ? rotation * translation : translation;
+            position += rotation * translation;
         }
 
         public void Rotate(float xAngle, float yAngle, float zAngle)
@@ -108,8 +88,6 @@ namespace UnityEngine
         }
 
         public Vector3 TransformVector(Vector3 vector) => rotation * vector;
-        public Vector3 TransformDirection(Vector3 direction) => rotation * direction;
-        public Vector3 TransformPoint(Vector3 point) => position + rotation * point;
 
         public IEnumerator GetEnumerator()
         {
