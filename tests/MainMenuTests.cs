@@ -30,10 +30,12 @@ public class MainMenuTests : GameTest
         Assert.Contains("text MainMenuTitle", back);
         Assert.DoesNotContain("text SortieMenuTitle", back);
 
-        Assert.Contains("selected: StatsRefreshButton", Run("click StatsButton", "show"));
+        string stats = Run("click StatsButton", "show");
+        Assert.Contains("[FMOD] event:/UI/menu_forward\n[FMOD] event:/UI/menu_mouseover", stats);
+        Assert.Contains("selected: StatsRefreshButton", stats);
         Run(Cancel, "release Cancel");
         string settings = Run("click SettingsButton", "show");
-        Assert.Contains("[FMOD] event:/UI/menu_mouseover", settings);
+        Assert.Contains("[FMOD] event:/UI/menu_forward\n[FMOD] event:/UI/menu_mouseover", settings);
         Assert.Contains("selected: MasterVolumeSlider", settings);
     }
 
@@ -48,6 +50,8 @@ public class MainMenuTests : GameTest
         string exit = Run("hover LoadoutMenuTitle", "show");
         Assert.DoesNotContain("[FMOD]", exit);
         Assert.DoesNotContain("Bulwark Model", exit);
+        Assert.Contains("object Machine Gun Model(Clone)", Run("hover PrimaryMachineGunButton", "show"));
+        Assert.DoesNotContain("Machine Gun Model", Run("hover LoadoutMenuTitle", "show"));
     }
 
     [Fact]
@@ -101,25 +105,35 @@ public class MainMenuTests : GameTest
     [Fact]
     public void SettingsReachFmodQualityLocalesAndSteam()
     {
-        string set = Run("click SettingsButton", "slider MasterVolumeSlider 0.5", "slider NPCVolumeSlider 0.25",
-            "click SpeakerSurroundButton", "click VSyncToggle", "click FrenchButton", "show");
-        Assert.Contains("[FMOD] master_volume = 0.5\n[FMOD] enemies_volume = 0.25\n[FMOD] speaker_options = 1\n", set);
+        string[] sliders = { "Master", "Music", "Ambience", "Environment", "Interactable", "NPC", "Player", "UI" };
+        string[] parameters = { "master", "music", "ambience", "environment", "interactable", "enemies", "player", "ui" };
+        Run("click SettingsButton");
+        for (int i = 0; i < 8; i++)
+        {
+            Assert.Equal("[FMOD] " + parameters[i] + "_volume = 0." + (i + 1) + "\n", Run("slider " + sliders[i] + "VolumeSlider 0." + (i + 1)));
+        }
+        string set = Run("click SpeakerSurroundButton", "click SpeakerStereoButton", "click VSyncToggle", "click FrenchButton", "show");
+        Assert.Contains("[FMOD] speaker_options = 1\n[FMOD] speaker_options = 0\n", set);
         Assert.Contains("vsync: 0 | locale: French", set);
         Assert.Contains("vsync: 1 | locale: English", Run("click VSyncToggle", "click EnglishButton", "show"));
         Assert.Contains("[Steam] ResetAll (with achievements)\n[Steam] StoreStats\n[Steam] RequestCurrentStats", Run("click WipeStatsButton"));
 
-        SceneManager.LoadSceneAsync("000 MainMenu");
-        string reloaded = Run("wait 0.1", "click SettingsButton", "show");
-        Assert.Contains("slider MasterVolumeSlider: 0.5\n", reloaded);
-        Assert.Contains("slider NPCVolumeSlider: 0.25\n", reloaded);
+        Run(Cancel, "release Cancel", "click SortieButton", "click LaunchButton", "press Pause", "click QuitToMenuButton");
+        string reloaded = Run("click SettingsButton", "show");
+        for (int i = 0; i < 8; i++)
+        {
+            Assert.Contains("slider " + sliders[i] + "VolumeSlider: 0." + (i + 1) + "\n", reloaded);
+        }
         Assert.Single(UnityEngine.Object.FindObjectsOfType<SettingsManager>());
     }
 
     [Fact]
     public void LaunchLoadsTheSortieWithTheLoadout()
     {
+        GlobalStatsManager.instance.ResumeTimer();
         string launched = Run("click SortieButton", "click LoadoutButton", "click BulwarkButton", "click SecondaryMachineGunButton",
-            Cancel, "release Cancel", "click LaunchButton", "wait 0.1");
+            Cancel, "release Cancel", "wait 1", "click LaunchButton", "wait 0.1");
+        Assert.InRange(GlobalStatsManager.instance.GetTimer(), 0.05f, 0.2f);
         Assert.Contains("[FMOD] event:/UI/menu_playgame\n", launched);
         Assert.Contains("[Scene] 001 Sortie loaded", launched);
         Assert.Equal("001 Sortie", SceneManager.GetActiveScene().name);
@@ -130,7 +144,8 @@ public class MainMenuTests : GameTest
     [Fact]
     public void QuitShutsSteamDownAndEnds()
     {
-        Assert.Contains("[Steam] Shutdown", Run("click QuitButton"));
+        // QuitGame shuts Steam down, then quitting disables SteamManager, which does it again.
+        Assert.Equal(2, Run("click QuitButton").Split("[Steam] Shutdown").Length - 1);
         Assert.True(Engine.HasQuit);
     }
 

@@ -15,11 +15,6 @@ namespace UnityEngine.Events
     public abstract class UnityEventBase
     {
         internal List<Delegate> listeners = new List<Delegate>();
-
-        internal void CopyListeners(UnityEventBase from)
-        {
-            listeners.AddRange(from.listeners);
-        }
     }
 
     [Serializable]

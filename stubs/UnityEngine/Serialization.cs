@@ -71,12 +71,6 @@ namespace UnityEngine
 
         internal static T Instantiate<T>(T original, Transform parent, bool place, Vector3 position, Quaternion rotation) where T : Object
         {
-            if (original is ScriptableObject)
-            {
-                object copy = Activator.CreateInstance(original.GetType(), true);
-                CopyFields(original, copy, new Dictionary<Object, Object>());
-                return (T)copy;
-            }
             GameObject source = original as GameObject ?? (original as Component).gameObject;
             var map = new Dictionary<Object, Object>(ReferenceEqualityComparer.Instance);
             Engine.BeginLoad();
@@ -132,7 +126,7 @@ namespace UnityEngine
 
         /// <summary>
         /// References into the copied hierarchy point at the copies; serializable classes and lists
-        /// are copied deep.
+        /// are copied deep. Listeners added at run time are not copied.
         /// </summary>
         static object Copy(object value, Dictionary<Object, Object> map)
         {
@@ -152,10 +146,8 @@ namespace UnityEngine
                     var copy = (IList)Activator.CreateInstance(value.GetType());
                     foreach (object item in list) copy.Add(Copy(item, map));
                     return copy;
-                case UnityEventBase e:
-                    var ev = (UnityEventBase)Activator.CreateInstance(value.GetType());
-                    ev.CopyListeners(e);
-                    return ev;
+                case UnityEventBase _:
+                    return Activator.CreateInstance(value.GetType());
             }
             if (!IsSerializableClass(value.GetType())) return value;
             object clone = Activator.CreateInstance(value.GetType(), true);
