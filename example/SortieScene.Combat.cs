@@ -33,7 +33,9 @@ public static partial class SortieScene
         objectiveObjects.Add(Destructible("SupplyCrate A", new Vector3(22, 0, -8), 40, false));
         objectiveObjects.Add(Destructible("SupplyCrate B", new Vector3(26, 0, -8), 40, false));
 
-        EnemyBehaviourRefactor sentry = Enemy("Sentry", new Vector3(22, 0, 8), 40, 0, 3, 3, Movement.None, Attack.None);
+        // The sentry could chase but stands guard: distance -1 keeps it in place.
+        EnemyBehaviourRefactor sentry = Enemy("Sentry", new Vector3(22, 0, 8), 40, 3, 3, 3, Movement.Chase, Attack.None)
+            .Set("distanceFromPlayer", -1f);
         Drops(sentry.gameObject, true, false, false);
         objectiveEnemies.Add(sentry);
 
@@ -136,7 +138,6 @@ public static partial class SortieScene
             ("headModels", new List<GameObject> { head }), ("deathModels", new List<GameObject> { wreck }));
         Make.Get<object>(enemy, "values").Set("enemyName", name).Set("armourPointsCurrent", armour).Set("armourPointsMax", armour)
             .Set("baseSpeed", speed).Set("aimSpeed", 360f);
-        Make.Get<object>(enemy, "sfx").Set("movement", Make.Sound("Enemies/movement"));
         List<Material> Colours(string part)
         {
             return new List<Material> { new Material("Green " + part), new Material("Beige " + part), new Material("Black " + part),

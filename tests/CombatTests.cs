@@ -47,6 +47,20 @@ public class CombatTests : GameTest
         });
     }
 
+    /// <summary>
+    /// Runs frames until done holds, failing after 300 of them, and returns what they printed.
+    /// </summary>
+    string Until(System.Func<bool> done)
+    {
+        string printed = "";
+        for (int i = 0; !done(); i++)
+        {
+            Assert.True(i < 300);
+            printed += Run("wait 0.02");
+        }
+        return printed;
+    }
+
     static int Count(string text, string line) => Regex.Matches(text, Regex.Escape(line)).Count;
 
     static Vector3 At(string name) => Find<Transform>(name).position;
@@ -54,7 +68,12 @@ public class CombatTests : GameTest
     [Fact]
     public void EnemiesSeeChaseAndShootOnlyInRangeAndSight()
     {
-        Launch(46, 7);
+        Launch(22, 6);
+        Run("wait 1");
+        Assert.Equal(new Vector3(22, 0, 8), At("Sentry"));
+        Assert.True(Vector3.Dot(Find<Transform>("Sentry Head").forward, Vector3.forward) < -0.99f);
+
+        Place(46, 7);
         string hidden = Run("wait 2");
         Assert.DoesNotContain("BANG", hidden);
         Assert.Equal(new Vector3(36, 0, -6), At("Chaser"));
@@ -69,6 +88,8 @@ public class CombatTests : GameTest
         Place(30, -6);
         Assert.Matches("Chaser (Gun|Rifle) says", Run("wait 1"));
         Assert.True(At("Chaser").x < 34);
+        Assert.DoesNotContain("ACH_STEALTHKILL", Fire(At("Chaser").x, -6));
+        Assert.Equal(1, GlobalStatsManager.instance.EnemiesKilled);
 
         Place(38, 1);
         float ap = player.GetCurrentAP();
@@ -85,7 +106,12 @@ public class CombatTests : GameTest
     public void AnEnemyDiesOnceCountedSavedAndWrecked()
     {
         Launch(16, 8);
-        string killed = Fire(22, 8);
+        Transform pickups = Find<Transform>("Pickups");
+        Random.InitState(Seed((a, b, c) => a <= 0.5f));
+        string killed = Fire(22, 8, "wait 0") + Until(() => pickups.childCount > 0);
+        Transform kit = pickups.Cast<Transform>().Single();
+        Assert.Equal(("ApRepairKit(Clone)", new Vector3(22, 1, 8)), (kit.name, kit.position));
+        killed += Run("wait 0.1");
         GlobalStatsManager stats = GlobalStatsManager.instance;
         Assert.Equal((1, 1), (stats.EnemiesKilled, stats.EnemiesKilledCurrentSortie));
         Assert.Contains("[Steam] SetStat ENEMIES_DESTROYED = 1", killed);
@@ -95,7 +121,7 @@ public class CombatTests : GameTest
         string shown = Run("show");
         Assert.DoesNotContain("object Sentry Core", shown);
         Assert.Contains("object Sentry Wreck at (22.00, 0.00, 8.00)", shown);
-        Fire(22, 8, "wait 9");
+        Fire(22, 8, "wait 9.8");
         Assert.Equal(1, stats.EnemiesKilled);
         Assert.Contains("Sentry", Run("show"));
         Assert.DoesNotContain("Sentry", Run("wait 1", "show"));
@@ -105,10 +131,7 @@ public class CombatTests : GameTest
     public void EnemyBulletsHurtThePlayerUnlessBoostingUntilItDiesOnce()
     {
         Launch(44, 0);
-        while (player.GetCurrentAP() == 1000)
-        {
-            Run("wait 0.02");
-        }
+        Until(() => player.GetCurrentAP() < 1000);
         string hit = Run("show");
         Assert.Contains("text DamageText: -8", hit);
         Assert.Contains("slider ApValueSlider: 0.99", hit);
@@ -119,10 +142,7 @@ public class CombatTests : GameTest
         Assert.DoesNotContain("DamageText", Run("wait 0.8", "show"));
 
         Build.Get<object>(player, "values").Set("armourPointsCurrent", 10f);
-        while (player.GetAlive())
-        {
-            Run("wait 0.02");
-        }
+        Until(() => !player.GetAlive());
         Run("wait 0.02");
         Assert.Equal((1, 1), (GlobalStatsManager.instance.PlayerDeaths, GlobalStatsManager.instance.PlayerDeathsCurrentSortie));
         Assert.Contains("\"i_PlayerDeaths\":1", Saved("globalStats.json"));
@@ -144,18 +164,24 @@ public class CombatTests : GameTest
         Assert.Equal(1, Count(broke, "[FMOD] event:/Objects/destroyed"));
         Assert.True(Find<ParticleSystem>("Crate Debris").isPlaying);
         Assert.DoesNotContain("Crate Model", Run("show"));
-        Fire(22, -8, "wait 3.3");
-        Assert.Empty(Object.FindObjectsOfType<ObjectHealth>().Where(o => o.name == "SupplyCrate A"));
+        GameObject supply = Find<ObjectHealth>("SupplyCrate A").gameObject;
+        Fire(22, -8, "wait 0.5");
+        Assert.False(supply.GetComponent<ObjectHealth>().IsAlive);
+        Run("wait 2.3");
+        Assert.True(supply.activeSelf);
+        Run("wait 0.8");
+        Assert.False(supply.activeSelf);
         Assert.Contains("[FMOD] event:/Objects/respawn", Run("wait 1.5"));
         Assert.Equal(40, Find<ObjectHealth>("Crate").Health);
         Assert.Contains("object Crate Model", Run("show"));
 
-        Place(30, -2);
+        Place(30, -1);
         Fire(30, 2, "wait 0.7");
-        Assert.True(player.GetCurrentAP() < 1000);
-        Assert.True(Find<ObjectHealth>("Rock").Health < 60);
+        Assert.Equal(940, player.GetCurrentAP());
+        Assert.Equal(20, Find<ObjectHealth>("Rock").Health);
+        Assert.Equal(20, Find<ObjectHealth>("Crate").Health);
         Assert.DoesNotContain("FuelBarrel", Run("show"));
-        Fire(26, 4, "wait 4");
+        Assert.Equal(1, Count(Fire(26, 4, "wait 4"), "[FMOD] event:/Objects/destroyed"));
         Assert.False(Find<ObjectHealth>("Rock").IsAlive);
         Assert.Equal(4, GlobalStatsManager.instance.ObjectsDestroyed);
     }
@@ -178,11 +204,11 @@ public class CombatTests : GameTest
         Assert.NotEqual(turned, pickup.rotation);
         Assert.Contains("text RightWeaponText: 117/120", Run("show"));
 
-        Assert.True(Build.Get<bool>(player, "hasNotPickedUpAmmo"));
         Run("move 1 0", "wait 0.6", "move 0 0");
         Assert.Contains("text RightWeaponText: 120/120", Run("show"));
         Assert.False(pickup);
-        Assert.False(Build.Get<bool>(player, "hasNotPickedUpAmmo"));
+        player.EndSortie();
+        Assert.DoesNotContain("ACH_NOAMMOPICKUP", Printed);
     }
 
     [Fact]
@@ -203,7 +229,10 @@ public class CombatTests : GameTest
         Assert.Contains("text SecretFoundText: Secret found!", shown);
         Assert.Contains("text LeftWeaponText: 12/12", shown);
         Assert.Contains("text RightWeaponText: 120/120", shown);
-        Run("move 0 -1", "wait 0.5", "move 0 1", "wait 0.5", "move 0 0");
+        Place(44, -13);
+        Run("wait 0.1");
+        Place(44, -9);
+        Run("wait 0.1");
         Assert.Equal(1, stats.SecretsFound);
     }
 
@@ -263,12 +292,11 @@ public class CombatTests : GameTest
     }
 
     [Fact]
-    public void ExplosionDamageFallsOffWithDistanceToTheCurvesEnd()
+    public void RandomEnemyColoursReachAllFive()
     {
-        Launch(30, -1);
-        Fire(30, 2);
-        Assert.Equal(940, player.GetCurrentAP());
-        Assert.Equal(20, Find<ObjectHealth>("Rock").Health);
-        Assert.Equal(20, Find<ObjectHealth>("Crate").Health);
+        Launch(0, 0);
+        var turret = Find<EnemyMaterialSet>("Turret");
+        Random.InitState(1);
+        Assert.Equal(5, Enumerable.Range(0, 40).Select(i => Object.Instantiate(turret).GetComponentsInChildren<MeshRenderer>()[0].material).Distinct().Count());
     }
 }

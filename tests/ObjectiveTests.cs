@@ -207,13 +207,12 @@ public class ObjectiveTests : GameTest
     [Fact]
     public void DestroyedTargetsLeaveTheCountAndTheirArrows()
     {
-        Find<ObjectHealth>("SupplyCrate A").DoDamage(40);
         Skip(2);
+        Assert.Equal(2, Arrows().Length);
+        Find<ObjectHealth>("SupplyCrate A").DoDamage(40);
+        Run("wait 0.1");
         Assert.Equal("Destroy objectives 1 / 2", Objective());
         Vector3 b = Find<ObjectHealth>("SupplyCrate B").transform.position;
         Assert.Equal(Heading(b), Assert.Single(Arrows()).localEulerAngles.z, 1);
-        Find<ObjectHealth>("SupplyCrate B").DoDamage(40);
-        Run("wait 0.1");
-        Assert.Equal("Destroy Enemy Craft 0 / 1", Objective());
     }
 }

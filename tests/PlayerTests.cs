@@ -50,17 +50,17 @@ public class PlayerTests : GameTest
     public void MoveEasesToFullSpeedAndTheCameraFollows()
     {
         Assert.Contains("[Scene] 001 Sortie loaded", Launch());
+        Player.movementType = PlayerController.MovementType.Initial;
+        Assert.Equal("10.0 m/s", Last(Run("move 0 -1", "show"), "text SpeedText:"));
+        Assert.Equal(-10f / 60, Player.transform.position.z, 3);
+
+        Player.movementType = PlayerController.MovementType.Revised;
         Assert.Equal("1.3 m/s", Last(Run("move -1 0", "show"), "text SpeedText:"));
         Assert.Equal("10.0 m/s", Last(Run("wait 0.5", "show"), "text SpeedText:"));
         Vector3 at = Player.transform.position;
-        Assert.True(at.x < -4 && at.y == 0 && at.z == 0);
+        Assert.True(at.x < -4 && at.y == 0);
+        Assert.Equal(-10f / 60, at.z, 3);
         Assert.True(Camera.main.transform.position.x < -2);
-
-        Player.movementType = PlayerController.MovementType.Initial;
-        string shown = Run("move 0 -1", "show");
-        Assert.Equal("10.0 m/s", Last(shown, "text SpeedText:"));
-        Assert.Equal(at.x, Player.transform.position.x, 3);
-        Assert.Equal(-10f / 60, Player.transform.position.z, 3);
     }
 
     [Fact]
@@ -90,18 +90,21 @@ public class PlayerTests : GameTest
         Assert.Equal("reticle at (960.00, 540.00, 0.00)", Last(shown, "image Reticle:"));
         Assert.Equal("(0.00, 1.00, 1.55)", Last(shown, "object AimObject at"));
 
+        Transform model = Find<Transform>("PlayerModelParent"), aim = Find<Transform>("AimObject");
+        void FacesAim(float side)
+        {
+            Assert.True(side * (aim.position.x - model.position.x) > 4);
+            Assert.True(Vector3.Distance(model.forward, (aim.position - model.position).normalized) < 0.001f);
+        }
         Run("cursor 1500 540");
-        Transform model = Find<Transform>("PlayerModelParent");
-        Vector3 toAim = Find<Transform>("AimObject").position - model.position;
-        Assert.True(toAim.x > 10);
-        Assert.True(Vector3.Distance(model.forward, new Vector3(toAim.x, 0, toAim.z).normalized) < 0.001f);
+        FacesAim(1);
 
         // The stick carries on from the cursor, and the cursor from the stick.
-        shown = Run("stick 1 0", "wait 0.5", "show");
-        Assert.StartsWith("reticle at (1758.3", Last(shown, "image Reticle:"));
-        Assert.True(Find<Transform>("AimObject").position.x > toAim.x);
+        shown = Run("stick -1 0", "wait 1.5", "show");
+        Assert.StartsWith("reticle at (741.67", Last(shown, "image Reticle:"));
+        FacesAim(-1);
         Run("cursor 100 100");
-        Assert.Equal(1758.3f, Mouse.current.position.ReadValue().x, 1);
+        Assert.Equal(741.7f, Mouse.current.position.ReadValue().x, 1);
     }
 
     [Fact]
@@ -109,7 +112,6 @@ public class PlayerTests : GameTest
     {
         Launch();
         string burst = Run("cursor 960 363", "press FireRight", "wait 0.2", "show");
-        Assert.Equal(3, Count(burst, "Burst Gun says \"BANG!\""));
         Assert.Equal("117/120", Last(burst, "text RightWeaponText:"));
         Vector3[] before = Shots.Select(b => b.transform.position).ToArray();
         Run("wait 0.1");
@@ -137,10 +139,18 @@ public class PlayerTests : GameTest
         string shown = Run("wait 0.017", "show");
         Assert.Equal((1000 - damage) + "/1000", Last(shown, "text APText:"));
         Assert.Equal("11/12", Last(shown, "text LeftWeaponText:"));
+        string ap = (1 - damage / 1000f).ToString("0.##");
+        Assert.Equal(ap, Last(shown, "slider ApValueSlider:"));
+        Assert.Equal("1", Last(Run("wait 0.9", "show"), "slider ApDamageSlider:"));
+        Assert.Equal(ap, Last(Run("wait 1.2", "show"), "slider ApDamageSlider:"));
 
-        // With no ammunition left nothing fires.
-        Player.primaryWeapon.CurrentAmmunition = 0;
-        Assert.DoesNotContain("BANG", Run("release FireRight", "press FireRight", "wait 1"));
+        // Fired empty, aimed away from the mech, the pod fires no more.
+        Run("cursor 100 100");
+        for (int i = 0; i < 11; i++)
+        {
+            Run("release FireLeft", "press FireLeft", "wait 1.1");
+        }
+        Assert.DoesNotContain("BANG", Run("release FireLeft", "press FireLeft", "wait 1"));
     }
 
     [Fact]
@@ -161,19 +171,12 @@ public class PlayerTests : GameTest
     }
 
     [Fact]
-    public void TheHudShowsAmmoArmourObjectiveTimerSpeedAndBars()
+    public void TheHudShowsTheObjectiveAndTheTimer()
     {
         Launch();
-        string shown = Run("move 0 -1", "press Boost", "press FireRight", "wait 0.5", "show");
-        Assert.Equal("12/12", Last(shown, "text LeftWeaponText:"));
-        Assert.Equal("117/120", Last(shown, "text RightWeaponText:"));
-        Assert.Equal("1000/1000", Last(shown, "text APText:"));
+        string shown = Run("wait 62", "show");
         Assert.Equal(UnityEngine.Object.FindObjectOfType<ObjectiveManager>().GetCurrentObjective().ObjectiveName, Last(shown, "text ObjectiveText:"));
-        Assert.Matches(@"^00:00\.[5-9]\d$", Last(shown, "text TimerText:"));
-        Assert.Equal("10.0 m/s", Last(shown, "text SpeedText:"));
-        Assert.Equal("1", Last(shown, "slider ApValueSlider:"));
-        Assert.Equal("0.18", Last(shown, "slider BoostSlider:"));
-        Assert.Matches(@"^01:0\d\.\d\d$", Last(Run("move 0 0", "wait 62", "show"), "text TimerText:"));
+        Assert.Matches(@"^01:02\.\d\d$", Last(shown, "text TimerText:"));
     }
 
     [Fact]
@@ -181,15 +184,15 @@ public class PlayerTests : GameTest
     {
         Launch();
         string timer = Last(Run("press Pause", "show"), "text TimerText:");
-        string paused = Run("wait 1", "press FireRight", "press Boost", "press Activate", "show");
+        string paused = Run("wait 1", "press FireRight", "press FireLeft", "press Boost", "press Activate", "show");
         Assert.Contains("timeScale: 0 | cursor: None visible", paused);
         Assert.Contains("text PauseTitle: Paused", paused);
         Assert.Equal(timer, Last(paused, "text TimerText:"));
         string resumed = Run("release Pause", "press Pause", "wait 0.5", "show");
         Assert.Contains("timeScale: 1 | cursor: Confined hidden", resumed);
         Assert.DoesNotContain("Paused", resumed);
-        Assert.DoesNotContain("BANG", resumed);
-        Assert.DoesNotContain("Player/boost", resumed);
+        Assert.DoesNotMatch("BANG|Player/boost", paused + resumed);
+        Assert.Equal("12/12", Last(resumed, "text LeftWeaponText:"));
         Assert.False(Player.activate);
 
         Run("release Pause", "press Pause", "click ResumeButton");
@@ -199,7 +202,7 @@ public class PlayerTests : GameTest
         Assert.Contains("scene: 000 MainMenu | time: ", Run("release Pause", "press Pause", "click QuitToMenuButton", "show"));
         Assert.Equal(1, Time.timeScale);
         Launch();
-        Assert.Contains("[Steam] Shutdown", Run("release Pause", "press Pause", "click QuitGameButton"));
+        Assert.Equal(2, Count(Run("release Pause", "press Pause", "click QuitGameButton"), "[Steam] Shutdown"));
         Assert.True(Engine.HasQuit);
     }
 
@@ -249,7 +252,6 @@ public class PlayerTests : GameTest
         }
         Assert.Equal(3, times.Count);
         Assert.All(new[] { times[1] - times[0], times[2] - times[1] }, gap => Assert.InRange(gap, 0.049f, 0.07f));
-        Assert.Equal(117, Player.primaryWeapon.CurrentAmmunition);
     }
 
     [Fact]

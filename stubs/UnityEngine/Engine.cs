@@ -86,14 +86,14 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// Closing the window: OnApplicationQuit to every object, then every object is destroyed.
+        /// Closing the window: OnApplicationQuit to every awake object, then every object is destroyed.
         /// </summary>
         public static void Quit()
         {
             if (HasQuit) return;
             foreach (Component c in AllComponents())
             {
-                Call(c, "OnApplicationQuit");
+                if (c.awoken && c.gameObject.activeInHierarchy) Call(c, "OnApplicationQuit");
             }
             foreach (GameObject go in objects.ToArray())
             {
