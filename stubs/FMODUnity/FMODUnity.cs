@@ -15,7 +15,9 @@ namespace FMOD
 
 namespace FMOD.Studio
 {
-    /// <summary>The Studio system: global parameters by name, kept for the run (across scene loads).</summary>
+    /// <summary>
+    /// The Studio system: global parameters by name, kept for the run (across scene loads).
+    /// </summary>
     public struct System
     {
         static readonly Dictionary<string, float> parameters = new Dictionary<string, float>();
@@ -41,7 +43,9 @@ namespace FMOD.Studio
 
 namespace FMODUnity
 {
-    /// <summary>A reference to an FMOD event, by path.</summary>
+    /// <summary>
+    /// A reference to an FMOD event, by path.
+    /// </summary>
     [Serializable]
     public struct EventReference
     {

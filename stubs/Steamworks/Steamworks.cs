@@ -7,7 +7,9 @@ using Steamworks.Data;
 
 namespace Steamworks
 {
-    /// <summary>The Steam client: Init, the callback pump and Shutdown.</summary>
+    /// <summary>
+    /// The Steam client: Init, the callback pump and Shutdown.
+    /// </summary>
     public static class SteamClient
     {
         internal static readonly Queue<Action> pending = new Queue<Action>();
@@ -25,7 +27,9 @@ namespace Steamworks
             IsValid = true;
         }
 
-        /// <summary>Delivers the callbacks queued since the last call (only while the client is valid).</summary>
+        /// <summary>
+        /// Delivers the callbacks queued since the last call (only while the client is valid).
+        /// </summary>
         public static void RunCallbacks()
         {
             while (IsValid && pending.Count > 0)
@@ -42,7 +46,9 @@ namespace Steamworks
         }
     }
 
-    /// <summary>The user's stats and achievements, in memory.</summary>
+    /// <summary>
+    /// The user's stats and achievements, in memory.
+    /// </summary>
     public static class SteamUserStats
     {
         internal static readonly Dictionary<string, double> stats = new Dictionary<string, double>();
@@ -53,7 +59,9 @@ namespace Steamworks
             Engine.Resetting += () => { stats.Clear(); unlocked.Clear(); OnAchievementProgress = null; };
         }
 
-        /// <summary>Raised (through SteamClient.RunCallbacks) when an achievement is first unlocked.</summary>
+        /// <summary>
+        /// Raised (through SteamClient.RunCallbacks) when an achievement is first unlocked.
+        /// </summary>
         public static event Action<Achievement, int, int> OnAchievementProgress;
 
         internal static void RaiseProgress(Achievement ach)
@@ -95,7 +103,9 @@ namespace Steamworks
 
 namespace Steamworks.Data
 {
-    /// <summary>An achievement by API name; its state lives in SteamUserStats.</summary>
+    /// <summary>
+    /// An achievement by API name; its state lives in SteamUserStats.
+    /// </summary>
     public struct Achievement
     {
         readonly string name;

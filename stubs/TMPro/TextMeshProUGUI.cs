@@ -3,7 +3,9 @@ using UnityEngine;
 
 namespace TMPro
 {
-    /// <summary>UI text; shown when enabled on an active object.</summary>
+    /// <summary>
+    /// UI text; shown when enabled on an active object.
+    /// </summary>
     public class TextMeshProUGUI : MonoBehaviour
     {
         [SerializeField] private string m_text = "";

@@ -1,7 +1,9 @@
 // Stand-in for Unity's AI navigation (NavMeshAgent, NavMeshObstacle): no mesh, agents go in a straight line.
 namespace UnityEngine.AI
 {
+    /// <summary>
     /// Moves straight toward its destination at speed units a second unless stopped.
+    /// </summary>
     public class NavMeshAgent : Behaviour
     {
         public float speed = 3.5f;

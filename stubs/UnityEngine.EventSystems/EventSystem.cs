@@ -47,7 +47,9 @@ namespace UnityEngine.EventSystems
         }
     }
 
-    /// <summary>Keeps the selected object; the last enabled one is current.</summary>
+    /// <summary>
+    /// Keeps the selected object; the last enabled one is current.
+    /// </summary>
     public class EventSystem : MonoBehaviour
     {
         private GameObject m_CurrentSelected;
@@ -60,7 +62,9 @@ namespace UnityEngine.EventSystems
             Engine.Resetting += () => current = null;
         }
 
-        /// <summary>Sends OnDeselect to the old selection and OnSelect to the new one, if it changes.</summary>
+        /// <summary>
+        /// Sends OnDeselect to the old selection and OnSelect to the new one, if it changes.
+        /// </summary>
         public void SetSelectedGameObject(GameObject selected)
         {
             BaseEventData pointer = new BaseEventData(this);
@@ -94,7 +98,9 @@ namespace UnityEngine.EventSystems
         }
     }
 
-    /// <summary>Calls a handler interface on the enabled components of an active object.</summary>
+    /// <summary>
+    /// Calls a handler interface on the enabled components of an active object.
+    /// </summary>
     public static class ExecuteEvents
     {
         public delegate void EventFunction<T1>(T1 handler, BaseEventData eventData);
@@ -102,7 +108,9 @@ namespace UnityEngine.EventSystems
         public static EventFunction<ISelectHandler> selectHandler { get; } = (h, d) => h.OnSelect(d);
         public static EventFunction<IDeselectHandler> deselectHandler { get; } = (h, d) => h.OnDeselect(d);
 
-        /// <summary>Returns whether any component handled it; exceptions are logged.</summary>
+        /// <summary>
+        /// Returns whether any component handled it; exceptions are logged.
+        /// </summary>
         public static bool Execute<T>(GameObject target, BaseEventData eventData, EventFunction<T> functor) where T : IEventSystemHandler
         {
             if (target == null || !target.activeInHierarchy)

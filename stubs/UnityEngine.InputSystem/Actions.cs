@@ -11,7 +11,9 @@ namespace UnityEngine.InputSystem
         Button
     }
 
-    /// <summary>A binding path of an action and its override.</summary>
+    /// <summary>
+    /// A binding path of an action and its override.
+    /// </summary>
     public struct InputBinding
     {
         public string path;
@@ -27,7 +29,9 @@ namespace UnityEngine.InputSystem
         }
     }
 
-    /// <summary>An asset of action maps and control schemes.</summary>
+    /// <summary>
+    /// An asset of action maps and control schemes.
+    /// </summary>
     public class InputActionAsset : ScriptableObject
     {
         internal readonly List<InputActionMap> m_Maps = new List<InputActionMap>();
@@ -45,7 +49,9 @@ namespace UnityEngine.InputSystem
             return map;
         }
 
-        /// <summary>Finds "Map/Action", or an action by name in any map.</summary>
+        /// <summary>
+        /// Finds "Map/Action", or an action by name in any map.
+        /// </summary>
         public InputAction FindAction(string actionNameOrId, bool throwIfNotFound = false)
         {
             InputAction action = null;
@@ -69,7 +75,9 @@ namespace UnityEngine.InputSystem
         }
     }
 
-    /// <summary>A named set of actions.</summary>
+    /// <summary>
+    /// A named set of actions.
+    /// </summary>
     public class InputActionMap
     {
         internal readonly List<InputAction> m_Actions = new List<InputAction>();
@@ -92,7 +100,9 @@ namespace UnityEngine.InputSystem
         }
     }
 
-    /// <summary>An action: its value is what the host queued, applied at InputSystem.Step.</summary>
+    /// <summary>
+    /// An action: its value is what the host queued, applied at InputSystem.Step.
+    /// </summary>
     public class InputAction
     {
         internal readonly List<InputBinding> m_Bindings = new List<InputBinding>();
@@ -103,7 +113,9 @@ namespace UnityEngine.InputSystem
         public InputActionType type { get; }
         public InputActionMap actionMap { get; internal set; }
         public IReadOnlyList<InputBinding> bindings => m_Bindings;
-        /// <summary>True only during the frame in which it was pressed (or, for a value, changed to non-zero).</summary>
+        /// <summary>
+        /// True only during the frame in which it was pressed (or, for a value, changed to non-zero).
+        /// </summary>
         public bool triggered => m_Triggered;
 
         public InputAction(string name = null, InputActionType type = InputActionType.Value, string binding = null)
@@ -121,7 +133,9 @@ namespace UnityEngine.InputSystem
             return m_Value is TValue value ? value : default;
         }
 
-        /// <summary>Applies the override path of the given binding to the binding at that index.</summary>
+        /// <summary>
+        /// Applies the override path of the given binding to the binding at that index.
+        /// </summary>
         public void ApplyBindingOverride(int bindingIndex, InputBinding binding)
         {
             InputBinding b = m_Bindings[bindingIndex];
@@ -129,7 +143,9 @@ namespace UnityEngine.InputSystem
             m_Bindings[bindingIndex] = b;
         }
 
-        /// <summary>Host: the value its control takes (1/0 or bool for buttons, Vector2 for sticks), applied at the next Step.</summary>
+        /// <summary>
+        /// Host: the value its control takes (1/0 or bool for buttons, Vector2 for sticks), applied at the next Step.
+        /// </summary>
         public void QueueValue(object value)
         {
             m_Queued = value is bool b ? (b ? 1f : 0f) : value is int i ? i : value is double d ? (float)d : value;
@@ -137,7 +153,9 @@ namespace UnityEngine.InputSystem
         }
     }
 
-    /// <summary>Setup calls as Unity's InputActionSetupExtensions.</summary>
+    /// <summary>
+    /// Setup calls as Unity's InputActionSetupExtensions.
+    /// </summary>
     public static class InputActionSetupExtensions
     {
         public static InputActionMap AddActionMap(this InputActionAsset asset, string name)
@@ -162,7 +180,9 @@ namespace UnityEngine.InputSystem
         }
     }
 
-    /// <summary>A reference to an action, as an asset.</summary>
+    /// <summary>
+    /// A reference to an action, as an asset.
+    /// </summary>
     public class InputActionReference : ScriptableObject
     {
         private InputAction m_Action;
@@ -176,7 +196,9 @@ namespace UnityEngine.InputSystem
         }
     }
 
-    /// <summary>The value a PlayerInput message carries.</summary>
+    /// <summary>
+    /// The value a PlayerInput message carries.
+    /// </summary>
     public class InputValue
     {
         private readonly object m_Value;
@@ -193,7 +215,9 @@ namespace UnityEngine.InputSystem
         }
     }
 
-    /// <summary>Sends On&lt;Action&gt;(InputValue) to its object for the actions of its current map.</summary>
+    /// <summary>
+    /// Sends On&lt;Action&gt;(InputValue) to its object for the actions of its current map.
+    /// </summary>
     public class PlayerInput : MonoBehaviour
     {
         public InputActionAsset actions;
@@ -232,7 +256,9 @@ namespace UnityEngine.InputSystem
             m_CurrentActionMap = actions.FindActionMap(mapNameOrId, true);
         }
 
-        /// <summary>Switches to a scheme of the asset and pairs the devices with the user.</summary>
+        /// <summary>
+        /// Switches to a scheme of the asset and pairs the devices with the user.
+        /// </summary>
         public bool SwitchCurrentControlScheme(string controlScheme, params InputDevice[] devices)
         {
             if (actions != null && actions.controlSchemes.Count > 0 && !actions.m_Schemes.Exists(s => s.name == controlScheme))

@@ -12,7 +12,9 @@ namespace UnityEngine.InputSystem
         public bool added => m_Added;
     }
 
-    /// <summary>A control holding a value; InputState.Change sets it.</summary>
+    /// <summary>
+    /// A control holding a value; InputState.Change sets it.
+    /// </summary>
     public abstract class InputControl<TValue> where TValue : struct
     {
         internal TValue m_Value;
@@ -41,7 +43,9 @@ namespace UnityEngine.InputSystem
         public static Gamepad current => InputSystem.s_Gamepad;
     }
 
-    /// <summary>Devices, and the per-frame step that applies the host's queued action values.</summary>
+    /// <summary>
+    /// Devices, and the per-frame step that applies the host's queued action values.
+    /// </summary>
     public static class InputSystem
     {
         internal static Mouse s_Mouse;
@@ -56,7 +60,9 @@ namespace UnityEngine.InputSystem
             Reset();
         }
 
-        /// <summary>Fresh Mouse and Gamepad as the current devices; no pending input, no users.</summary>
+        /// <summary>
+        /// Fresh Mouse and Gamepad as the current devices; no pending input, no users.
+        /// </summary>
         private static void Reset()
         {
             s_Devices.Clear();
@@ -67,7 +73,9 @@ namespace UnityEngine.InputSystem
             s_Gamepad = AddDevice<Gamepad>();
         }
 
-        /// <summary>Adds a device of a layout: "Mouse" or "VirtualMouse", "Gamepad". It does not become current.</summary>
+        /// <summary>
+        /// Adds a device of a layout: "Mouse" or "VirtualMouse", "Gamepad". It does not become current.
+        /// </summary>
         public static InputDevice AddDevice(string layout)
         {
             InputDevice device = layout.EndsWith("Mouse") ? new Mouse() : layout == "Gamepad" ? new Gamepad() : null;
@@ -116,7 +124,9 @@ namespace UnityEngine.InputSystem
             return value == null || (value is float f && f == 0) || (value is Vector2 v && v.x == 0 && v.y == 0) || (value is bool b && !b);
         }
 
-        /// <summary>Once a frame before Update: clears triggered and mouse deltas, applies queued values, sends PlayerInput messages.</summary>
+        /// <summary>
+        /// Once a frame before Update: clears triggered and mouse deltas, applies queued values, sends PlayerInput messages.
+        /// </summary>
         internal static void Step()
         {
             s_Triggered.ForEach(a => a.m_Triggered = false);
@@ -175,7 +185,9 @@ namespace UnityEngine.InputSystem.LowLevel
 {
     public static class InputState
     {
-        /// <summary>Sets the control's value at once.</summary>
+        /// <summary>
+        /// Sets the control's value at once.
+        /// </summary>
         public static void Change<TValue>(InputControl<TValue> control, TValue value) where TValue : struct
         {
             control.m_Value = value;
@@ -185,7 +197,9 @@ namespace UnityEngine.InputSystem.LowLevel
 
 namespace UnityEngine.InputSystem.Users
 {
-    /// <summary>A user (a handle) and the devices paired with it.</summary>
+    /// <summary>
+    /// A user (a handle) and the devices paired with it.
+    /// </summary>
     public struct InputUser
     {
         internal static readonly Dictionary<uint, List<InputDevice>> s_Paired = new Dictionary<uint, List<InputDevice>>();
@@ -200,7 +214,9 @@ namespace UnityEngine.InputSystem.Users
             return user;
         }
 
-        /// <summary>Pairs the device with the user, or with a new user if none is given.</summary>
+        /// <summary>
+        /// Pairs the device with the user, or with a new user if none is given.
+        /// </summary>
         public static InputUser PerformPairingWithDevice(InputDevice device, InputUser user = default)
         {
             if (!user.valid)

@@ -12,7 +12,9 @@ namespace UnityEngine.Localization
 
 namespace UnityEngine.Localization.Settings
 {
-    /// <summary>The locales the project offers, in order.</summary>
+    /// <summary>
+    /// The locales the project offers, in order.
+    /// </summary>
     public class LocalesProvider
     {
         public List<Locale> Locales { get; } = new List<Locale>
@@ -22,7 +24,9 @@ namespace UnityEngine.Localization.Settings
         };
     }
 
-    /// <summary>A yieldable handle that is already complete.</summary>
+    /// <summary>
+    /// A yieldable handle that is already complete.
+    /// </summary>
     public struct AsyncOperationHandle : IEnumerator
     {
         public object Current => null;

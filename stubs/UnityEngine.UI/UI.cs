@@ -5,7 +5,9 @@ using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
 {
-    /// <summary>Base of the controls: reacts only if interactable, enabled and active.</summary>
+    /// <summary>
+    /// Base of the controls: reacts only if interactable, enabled and active.
+    /// </summary>
     public class Selectable : MonoBehaviour
     {
         [SerializeField] private bool m_Interactable = true;
@@ -45,7 +47,9 @@ namespace UnityEngine.UI
         [SerializeField] private bool m_IsOn;
         public ToggleEvent onValueChanged = new ToggleEvent();
 
-        /// <summary>Setting a different value fires onValueChanged.</summary>
+        /// <summary>
+        /// Setting a different value fires onValueChanged.
+        /// </summary>
         public bool isOn
         {
             get => m_IsOn;
@@ -59,7 +63,9 @@ namespace UnityEngine.UI
             }
         }
 
-        /// <summary>A click flips isOn.</summary>
+        /// <summary>
+        /// A click flips isOn.
+        /// </summary>
         public virtual void OnPointerClick(PointerEventData eventData)
         {
             if (IsInteractable())
@@ -81,7 +87,9 @@ namespace UnityEngine.UI
         [SerializeField] private float m_Value;
         [SerializeField] private SliderEvent m_OnValueChanged = new SliderEvent();
         public SliderEvent onValueChanged => m_OnValueChanged;
-        /// <summary>Clamped to minValue..maxValue; a change fires onValueChanged.</summary>
+        /// <summary>
+        /// Clamped to minValue..maxValue; a change fires onValueChanged.
+        /// </summary>
         public float value { get => m_Value; set => Set(value); }
 
         private void Set(float input)

@@ -3,7 +3,9 @@ using System;
 
 namespace UnityEngine
 {
-    /// <summary>A key of an AnimationCurve: a value at a time.</summary>
+    /// <summary>
+    /// A key of an AnimationCurve: a value at a time.
+    /// </summary>
     [Serializable]
     public struct Keyframe
     {
@@ -17,7 +19,9 @@ namespace UnityEngine
         }
     }
 
-    /// <summary>Keys sorted by time; evaluates piecewise linear, clamped to the end keys.</summary>
+    /// <summary>
+    /// Keys sorted by time; evaluates piecewise linear, clamped to the end keys.
+    /// </summary>
     [Serializable]
     public class AnimationCurve
     {
@@ -40,7 +44,9 @@ namespace UnityEngine
             return new AnimationCurve(new Keyframe(timeStart, valueStart), new Keyframe(timeEnd, valueEnd));
         }
 
-        /// <summary>Inserts the key in time order; -1 if a key already has that time.</summary>
+        /// <summary>
+        /// Inserts the key in time order; -1 if a key already has that time.
+        /// </summary>
         public int AddKey(Keyframe key)
         {
             int i = 0;

@@ -3,12 +3,16 @@ using System;
 
 namespace UnityEngine
 {
+    /// <summary>
     /// Looks along transform.forward; fieldOfView is vertical, in degrees.
+    /// </summary>
     public class Camera : Behaviour
     {
         public float fieldOfView = 60;
 
+        /// <summary>
         /// The first enabled camera tagged MainCamera on an active object.
+        /// </summary>
         public static Camera main
         {
             get
@@ -24,10 +28,14 @@ namespace UnityEngine
             }
         }
 
+        /// <summary>
         /// Pixels from the screen centre to the image plane.
+        /// </summary>
         private float Focal => Screen.height * 0.5f / MathF.Tan(fieldOfView * MathF.PI / 360);
 
+        /// <summary>
         /// Pixels from the bottom-left; z is the depth along forward.
+        /// </summary>
         public Vector3 WorldToScreenPoint(Vector3 position)
         {
             Transform t = transform;

@@ -3,7 +3,9 @@ using System;
 
 namespace UnityEngine
 {
-    /// <summary>An RGBA colour, components 0..1.</summary>
+    /// <summary>
+    /// An RGBA colour, components 0..1.
+    /// </summary>
     [Serializable]
     public struct Color
     {

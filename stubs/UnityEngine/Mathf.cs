@@ -3,7 +3,9 @@ using System;
 
 namespace UnityEngine
 {
-    /// <summary>Float maths as Unity's Mathf does it.</summary>
+    /// <summary>
+    /// Float maths as Unity's Mathf does it.
+    /// </summary>
     public static class Mathf
     {
         public const float PI = (float)Math.PI;

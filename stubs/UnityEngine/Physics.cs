@@ -4,7 +4,9 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
+    /// <summary>
     /// An axis-aligned shape at transform.position + center: a box core grown by a radius.
+    /// </summary>
     public abstract class Collider : Component
     {
         public bool enabled = true;
@@ -39,7 +41,9 @@ namespace UnityEngine
         internal override void Shape(out Vector3 lo, out Vector3 hi, out float r) => Box(center, size, out lo, out hi, out r);
     }
 
+    /// <summary>
     /// A box of `size` (not a mesh).
+    /// </summary>
     public class MeshCollider : Collider
     {
         public Vector3 center;
@@ -56,7 +60,9 @@ namespace UnityEngine
         internal override void Shape(out Vector3 lo, out Vector3 hi, out float r) => Round(center, radius, 0, out lo, out hi, out r);
     }
 
+    /// <summary>
     /// A vertical capsule; Move stops its fall on the top of a solid collider beneath it. No wall collision.
+    /// </summary>
     public class CharacterController : Collider
     {
         public Vector3 center;
@@ -115,7 +121,9 @@ namespace UnityEngine
         public Collider collider;
     }
 
+    /// <summary>
     /// Queries over the enabled colliders of active objects; triggers count too.
+    /// </summary>
     public static class Physics
     {
         public const int DefaultRaycastLayers = ~(1 << 2);
@@ -140,7 +148,9 @@ namespace UnityEngine
             return all;
         }
 
+        /// <summary>
         /// Distance between the intervals [a0, a1] and [b0, b1].
+        /// </summary>
         internal static float Gap(float a0, float a1, float b0, float b1) => Math.Max(0, Math.Max(b0 - a1, a0 - b1));
 
         private static float Dist2(Vector3 alo, Vector3 ahi, Vector3 blo, Vector3 bhi)
@@ -203,7 +213,9 @@ namespace UnityEngine
             t1 = Math.Min(t1, Math.Max(a, b));
         }
 
+        /// <summary>
         /// Entry distance into a vertical capsule (segment lo..hi grown by r) from outside.
+        /// </summary>
         private static float RayRound(Vector3 o, Vector3 d, Vector3 lo, Vector3 hi, float r)
         {
             float t = Math.Min(RaySphere(o, d, lo, r), RaySphere(o, d, hi, r));
@@ -259,7 +271,9 @@ namespace UnityEngine
             return ReferenceEquals(p.a, q.a) && ReferenceEquals(p.b, q.b) || ReferenceEquals(p.a, q.b) && ReferenceEquals(p.b, q.a);
         }
 
+        /// <summary>
         /// To each side whose object still exists and is active.
+        /// </summary>
         private static void Send((Collider a, Collider b) p, string message)
         {
             if (p.a && p.a.gameObject.activeInHierarchy)
@@ -272,7 +286,9 @@ namespace UnityEngine
             }
         }
 
+        /// <summary>
         /// Each frame: OnTriggerEnter/Stay/Exit to both objects of every overlapping pair with a trigger.
+        /// </summary>
         internal static void Step()
         {
             List<Collider> all = Live();
@@ -303,7 +319,9 @@ namespace UnityEngine
         }
     }
 
+    /// <summary>
     /// A bit mask of layers; the layer table holds Unity's built-in names and those the host sets.
+    /// </summary>
     [Serializable]
     public struct LayerMask
     {
@@ -327,7 +345,9 @@ namespace UnityEngine
 
         public static int NameToLayer(string layerName) => string.IsNullOrEmpty(layerName) ? -1 : Array.IndexOf(names, layerName);
 
+        /// <summary>
         /// Host: names a user layer, as the project's tag manager does.
+        /// </summary>
         public static void SetLayerName(int layer, string name) => names[layer] = name;
     }
 }

@@ -33,7 +33,9 @@ namespace UnityEngine
         public static bool visible { get; set; } = true;
     }
 
+    /// <summary>
     /// The old input manager: the mouse position and keys the host presses.
+    /// </summary>
     public static class Input
     {
         private static readonly Dictionary<KeyCode, int> downFrame = new Dictionary<KeyCode, int>();
@@ -47,7 +49,9 @@ namespace UnityEngine
 
         public static bool GetKeyDown(KeyCode key) => downFrame.TryGetValue(key, out int f) && f == Time.frameCount;
 
+        /// <summary>
         /// Host: the key is down during the next frame.
+        /// </summary>
         public static void PressKey(KeyCode key) => downFrame[key] = Time.frameCount + 1;
     }
 
@@ -78,7 +82,9 @@ namespace UnityEngine
         public static int vSyncCount { get; set; } = 1;
     }
 
+    /// <summary>
     /// Writes a blank (black) RGB PNG of the screen's size times superSize.
+    /// </summary>
     public static class ScreenCapture
     {
         public static void CaptureScreenshot(string filename, int superSize = 1)
@@ -130,7 +136,9 @@ namespace UnityEngine
         }
     }
 
+    /// <summary>
     /// JSON of public and [SerializeField] fields, keys = field names, compact like Unity's.
+    /// </summary>
     public static class JsonUtility
     {
         public static string ToJson(object obj)

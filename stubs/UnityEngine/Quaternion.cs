@@ -4,7 +4,9 @@ using System.Globalization;
 
 namespace UnityEngine
 {
-    /// <summary>A rotation; Euler angles in Unity's order (Z, then X, then Y), degrees.</summary>
+    /// <summary>
+    /// A rotation; Euler angles in Unity's order (Z, then X, then Y), degrees.
+    /// </summary>
     [Serializable]
     public struct Quaternion
     {

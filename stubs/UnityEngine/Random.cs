@@ -3,7 +3,9 @@ using System;
 
 namespace UnityEngine
 {
-    /// <summary>Seeded pseudo-random numbers; reseeded with 0 when the engine resets.</summary>
+    /// <summary>
+    /// Seeded pseudo-random numbers; reseeded with 0 when the engine resets.
+    /// </summary>
     public static class Random
     {
         const int Steps = 1 << 24;
@@ -19,7 +21,9 @@ namespace UnityEngine
             generator = new System.Random(seed);
         }
 
-        /// <summary>0..1, both inclusive.</summary>
+        /// <summary>
+        /// 0..1, both inclusive.
+        /// </summary>
         public static float value => generator.Next(Steps + 1) / (float)Steps;
 
         public static float Range(float minInclusive, float maxInclusive)
@@ -36,7 +40,9 @@ namespace UnityEngine
             return minInclusive == maxExclusive ? minInclusive : maxExclusive + 1 + generator.Next(minInclusive - maxExclusive);
         }
 
-        /// <summary>A uniformly distributed rotation (Shoemake's method).</summary>
+        /// <summary>
+        /// A uniformly distributed rotation (Shoemake's method).
+        /// </summary>
         public static Quaternion rotation
         {
             get

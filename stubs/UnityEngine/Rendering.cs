@@ -7,7 +7,9 @@ namespace UnityEngine
         public Material material;
     }
 
+    /// <summary>
     /// A named placeholder material.
+    /// </summary>
     public class Material : Object
     {
         public Material(string name)
@@ -23,7 +25,9 @@ namespace UnityEngine
         public void Play() => isPlaying = true;
     }
 
+    /// <summary>
     /// A named placeholder sprite.
+    /// </summary>
     public class Sprite : Object
     {
         public static Sprite Create(string name) => new Sprite { name = name };

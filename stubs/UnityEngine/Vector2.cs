@@ -4,7 +4,9 @@ using System.Globalization;
 
 namespace UnityEngine
 {
-    /// <summary>A 2D vector, convertible to and from Vector3 (z dropped / zero).</summary>
+    /// <summary>
+    /// A 2D vector, convertible to and from Vector3 (z dropped / zero).
+    /// </summary>
     [Serializable]
     public struct Vector2
     {

@@ -4,7 +4,9 @@ using System.Globalization;
 
 namespace UnityEngine
 {
-    /// <summary>A 3D vector with Unity's tolerant equality (1e-5).</summary>
+    /// <summary>
+    /// A 3D vector with Unity's tolerant equality (1e-5).
+    /// </summary>
     [Serializable]
     public struct Vector3
     {
