@@ -188,16 +188,4 @@ public static class MainMenuScene
         Get<UnityEvent>(hover, "OnHoverEnter").AddListener(enter);
         Get<UnityEvent>(hover, "OnHoverExit").AddListener(exit);
     }
-
-    /// <summary>
-    /// A text under the component for each of its text fields, named prefix + field, less "Text".
-    /// </summary>
-    static void Labels(Component info, string prefix, params string[] fields)
-    {
-        foreach (string field in fields)
-        {
-            string name = field.EndsWith("Text") ? field.Substring(0, field.Length - 4) : field;
-            info.Set(field, Text(prefix + char.ToUpper(name[0]) + name.Substring(1), info.transform));
-        }
-    }
 }

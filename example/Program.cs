@@ -75,7 +75,7 @@ public static class Game
                     break;
                 case "press":
                 case "release":
-                    InputAction action = Assets.Actions.actionMaps.SelectMany(m => m.actions).FirstOrDefault(a => a.name == arg);
+                    InputAction action = Assets.Actions.FindAction(arg);
                     if (action == null) throw new ArgumentException("no action " + arg);
                     action.QueueValue(words[0] == "press" ? 1f : 0f);
                     break;

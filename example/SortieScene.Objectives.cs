@@ -61,13 +61,9 @@ public static partial class SortieScene
         GameObject menu = Make.UI("PostGameMenu", hud);
         Make.Text("PostGameTitle", menu.transform, "Sortie complete");
         var stats = menu.AddComponent<StatsMenu>();
-        foreach (string stat in new[] { "enemiesKilled", "objectsDestroyed", "playerDeaths", "secretsFound" })
-        {
-            string name = "PostGame" + char.ToUpper(stat[0]) + stat.Substring(1);
-            stats.Set(stat + "Text", Make.Text(name, menu.transform));
-            stats.Set(stat + "CurrentSortieText", Make.Text(name + "ThisSortie", menu.transform));
-        }
-        stats.Set("sortiesCompleteText", Make.Text("PostGameSortiesComplete", menu.transform));
+        Make.Labels(stats, "PostGame", "enemiesKilledText", "objectsDestroyedText", "playerDeathsText", "secretsFoundText",
+            "sortiesCompleteText", "enemiesKilledCurrentSortieText", "objectsDestroyedCurrentSortieText",
+            "playerDeathsCurrentSortieText", "secretsFoundCurrentSortieText");
         var sortie = menu.Add<SortieData>(("sortieName", "Sortie 1"), ("sceneName", "001 Sortie"), ("unlocked", true),
             ("statsManager", Object.FindObjectOfType<GlobalStatsManager>()));
         Make.Button("PostGameMenuButton", menu.transform, menuButtons.QuitToMenu, "Main menu");

@@ -27,7 +27,7 @@ public static partial class SortieScene
         player.layer = 8;
         // An enemy's sightline passes 2 units above the player's feet, so the mech stands 3 tall.
         player.Add<CharacterController>(("center", new Vector3(0, 1.5f, 0)), ("height", 3f));
-        player.Add<PlayerInput>(("actions", Assets.Actions), ("defaultActionMap", "Player"), ("m_CurrentControlScheme", "Keyboard & Mouse"));
+        player.Add<PlayerInput>(("actions", Assets.Actions), ("defaultActionMap", "Player"));
         GameObject modelParent = Make.Obj("PlayerModelParent", player.transform, new Vector3(0, 1, 0));
         GameObject mechModel = Make.Obj("PlayerMechModel", modelParent.transform);
         Make.Mesh(mechModel);

@@ -293,7 +293,7 @@ public class PlayerController : MonoBehaviour
 
         // basic movement system
         userInput = (Vector3)(speedMultiplier * values.baseSpeed * move.action.ReadValue<Vector2>());
-        currentSpeed = new Vector2(userInput.x, userInput.y).magnitude;
+        currentSpeed = userInput.magnitude;
 
         controller.Move(Time.deltaTime * new Vector3(userInput.x, fall, userInput.y));
 

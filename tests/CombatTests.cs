@@ -61,8 +61,6 @@ public class CombatTests : GameTest
         return printed;
     }
 
-    static int Count(string text, string line) => Regex.Matches(text, Regex.Escape(line)).Count;
-
     static Vector3 At(string name) => Find<Transform>(name).position;
 
     [Fact]

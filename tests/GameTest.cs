@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
@@ -56,6 +57,24 @@ public abstract class GameTest : IDisposable
     protected string Saved(string file)
     {
         return File.ReadAllText(Path.Combine(folder, "Data", file));
+    }
+
+    protected void Save(string file, string json)
+    {
+        File.WriteAllText(Path.Combine(folder, "Data", file), json);
+    }
+
+    /// <summary>
+    /// The last printed value of a line starting with prefix.
+    /// </summary>
+    protected static string Last(string printed, string prefix)
+    {
+        return printed.Split('\n').Last(l => l.StartsWith(prefix)).Substring(prefix.Length).Trim();
+    }
+
+    protected static int Count(string printed, string what)
+    {
+        return Regex.Matches(printed, Regex.Escape(what)).Count;
     }
 
     public void Dispose()

@@ -11,11 +11,6 @@ public class MainMenuTests : GameTest
 {
     const string Cancel = "press Cancel";
 
-    void Save(string file, string json)
-    {
-        File.WriteAllText(Path.Combine(folder, "Data", file), json);
-    }
-
     [Fact]
     public void MenusOpenWithTheirFirstButtonAndCancelGoesBack()
     {

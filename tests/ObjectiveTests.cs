@@ -36,7 +36,7 @@ public class ObjectiveTests : GameTest
 
     string Objective()
     {
-        return Run("show").Split('\n').First(l => l.StartsWith("text ObjectiveText: ")).Substring(20).Trim();
+        return Last(Run("show"), "text ObjectiveText:");
     }
 
     static string At(Vector3 v)
@@ -112,8 +112,8 @@ public class ObjectiveTests : GameTest
         Assert.Contains("cursor: None visible", shown);
         Assert.Contains("text PostGameTitle: Sortie complete", shown);
         Assert.Contains("text PostGameSortiesComplete: 1", shown);
-        Assert.Contains("text PostGameObjectsDestroyedThisSortie: 1", shown);
-        Assert.Contains("text PostGameSecretsFoundThisSortie: 1", shown);
+        Assert.Contains("text PostGameObjectsDestroyedCurrentSortie: 1", shown);
+        Assert.Contains("text PostGameSecretsFoundCurrentSortie: 1", shown);
         foreach (string achievement in new[] { "ACH_LESSTHAN100AP", "ACH_NOAMMOPICKUP", "ACH_NODASH" })
         {
             Assert.Contains("[Steam] Trigger " + achievement, Printed);

@@ -33,19 +33,6 @@ public class PlayerTests : GameTest
         return Run("click LaunchButton", "wait 0.1");
     }
 
-    /// <summary>
-    /// The last shown value of a line starting with prefix.
-    /// </summary>
-    static string Last(string printed, string prefix)
-    {
-        return printed.Split('\n').Last(l => l.StartsWith(prefix)).Substring(prefix.Length).Trim();
-    }
-
-    static int Count(string printed, string what)
-    {
-        return Regex.Matches(printed, Regex.Escape(what)).Count;
-    }
-
     [Fact]
     public void MoveEasesToFullSpeedAndTheCameraFollows()
     {

@@ -1,4 +1,3 @@
-using System.IO;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -9,8 +8,8 @@ public class StartTests : GameTest
     void SaveTotals(string totals)
     {
         string[] n = totals.Split(' ');
-        File.WriteAllText(Path.Combine(folder, "Data", "globalStats.json"), "{\"i_EnemiesKilled\":" + n[0] + ",\"i_ObjectsDestroyed\":"
-            + n[1] + ",\"i_PlayerDeaths\":" + n[2] + ",\"i_SecretsFound\":" + n[3] + ",\"i_SortiesComplete\":" + n[4] + "}");
+        Save("globalStats.json", "{\"i_EnemiesKilled\":" + n[0] + ",\"i_ObjectsDestroyed\":" + n[1] + ",\"i_PlayerDeaths\":"
+            + n[2] + ",\"i_SecretsFound\":" + n[3] + ",\"i_SortiesComplete\":" + n[4] + "}");
     }
 
     [Fact]

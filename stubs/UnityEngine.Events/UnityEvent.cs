@@ -20,7 +20,10 @@ namespace UnityEngine.Events
     [Serializable]
     public class UnityEvent : UnityEventBase
     {
-        public void AddListener(UnityAction call) { listeners.Add(call); }
+        public void AddListener(UnityAction call)
+        {
+            listeners.Add(call);
+        }
 
         public void Invoke()
         {
@@ -34,7 +37,10 @@ namespace UnityEngine.Events
     [Serializable]
     public class UnityEvent<T0> : UnityEventBase
     {
-        public void AddListener(UnityAction<T0> call) { listeners.Add(call); }
+        public void AddListener(UnityAction<T0> call)
+        {
+            listeners.Add(call);
+        }
 
         public void Invoke(T0 arg0)
         {

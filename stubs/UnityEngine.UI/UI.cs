@@ -82,7 +82,7 @@ namespace UnityEngine.UI
         {
         }
 
-        [SerializeField] private float m_MinValue;
+        [SerializeField] private float m_MinValue = 0;
         [SerializeField] private float m_MaxValue = 1;
         [SerializeField] private float m_Value;
         [SerializeField] private SliderEvent m_OnValueChanged = new SliderEvent();

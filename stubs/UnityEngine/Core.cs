@@ -320,13 +320,21 @@ namespace UnityEngine
     public class WaitForSeconds
     {
         internal readonly float seconds;
-        public WaitForSeconds(float seconds) { this.seconds = seconds; }
+
+        public WaitForSeconds(float seconds)
+        {
+            this.seconds = seconds;
+        }
     }
 
     public class WaitForSecondsRealtime
     {
         internal readonly float seconds;
-        public WaitForSecondsRealtime(float time) { seconds = time; }
+
+        public WaitForSecondsRealtime(float time)
+        {
+            seconds = time;
+        }
     }
 
     /// <summary>

@@ -155,7 +155,6 @@ namespace UnityEngine
 
         static void LoadScene(int index)
         {
-            int load = pendingScene;
             AsyncOperation op = pendingOperation;
             pendingScene = -1;
             foreach (GameObject go in objects.ToArray())

@@ -157,17 +157,6 @@ namespace UnityEngine
             return (T)Read(doc.RootElement, typeof(T), null);
         }
 
-        private static IEnumerable<FieldInfo> Fields(Type t)
-        {
-            foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
-            {
-                if (!f.IsDefined(typeof(NonSerializedAttribute)) && (f.IsPublic || f.IsDefined(typeof(SerializeField))))
-                {
-                    yield return f;
-                }
-            }
-        }
-
         private static void Write(Utf8JsonWriter w, object o)
         {
             switch (o)
@@ -192,7 +181,7 @@ namespace UnityEngine
                     break;
                 default:
                     w.WriteStartObject();
-                    foreach (FieldInfo f in Fields(o.GetType()))
+                    foreach (FieldInfo f in Serializer.Fields(o.GetType()))
                     {
                         w.WritePropertyName(f.Name);
                         Write(w, f.GetValue(o));
@@ -225,7 +214,7 @@ namespace UnityEngine
                 return current;
             }
             object o = current ?? Activator.CreateInstance(t);
-            foreach (FieldInfo f in Fields(t))
+            foreach (FieldInfo f in Serializer.Fields(t))
             {
                 if (e.TryGetProperty(f.Name, out JsonElement v))
                 {

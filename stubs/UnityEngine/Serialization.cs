@@ -15,7 +15,7 @@ namespace UnityEngine
         /// <summary>
         /// Public fields, and private ones marked [SerializeField], up the type chain.
         /// </summary>
-        static FieldInfo[] Fields(Type type)
+        internal static FieldInfo[] Fields(Type type)
         {
             if (fieldCache.TryGetValue(type, out FieldInfo[] cached)) return cached;
             var fields = new List<FieldInfo>();
@@ -23,7 +23,7 @@ namespace UnityEngine
             {
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if (!f.IsInitOnly && (f.Attributes & FieldAttributes.NotSerialized) == 0 && (f.IsPublic || f.IsDefined(typeof(SerializeField), false)))
+                    if (!f.IsInitOnly && !f.IsDefined(typeof(NonSerializedAttribute), false) && (f.IsPublic || f.IsDefined(typeof(SerializeField), false)))
                     {
                         fields.Add(f);
                     }
