@@ -144,11 +144,11 @@ namespace UnityEngine.InputSystem
         }
 
         /// <summary>
-        /// Host: the value its control takes (1/0 or bool for buttons, Vector2 for sticks), applied at the next Step.
+        /// Host: the value its control takes (1f/0f for buttons, Vector2 for sticks), applied at the next Step.
         /// </summary>
         public void QueueValue(object value)
         {
-            m_Queued = value is bool b ? (b ? 1f : 0f) : value is int i ? i : value is double d ? (float)d : value;
+            m_Queued = value;
             InputSystem.Queue(this);
         }
     }

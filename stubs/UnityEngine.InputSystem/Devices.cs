@@ -121,7 +121,7 @@ namespace UnityEngine.InputSystem
 
         internal static bool IsZero(object value)
         {
-            return value == null || (value is float f && f == 0) || (value is Vector2 v && v.x == 0 && v.y == 0) || (value is bool b && !b);
+            return value == null || (value is float f && f == 0) || (value is Vector2 v && v.x == 0 && v.y == 0);
         }
 
         /// <summary>
