@@ -64,6 +64,7 @@ public static class MainMenuScene
         Choice("LaunchButton", sortie.transform, SpecialSelectionSound.PlayGame, "Launch", () =>
         {
             GlobalStatsManager.instance.ResetTimer();
+            SortieScene.ClearCurrentSortie(GlobalStatsManager.instance);
             buttons.PrepScene("001 Sortie");
             buttons.LoadScene();
         });

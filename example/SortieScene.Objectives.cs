@@ -15,15 +15,18 @@ public static partial class SortieScene
         Transform area = Make.Obj("Objectives").transform;
 
         InteractableObject[] switches = { Switch("SwitchA", area, new Vector3(-6, 0, 32)), Switch("SwitchB", area, new Vector3(6, 0, 32)) };
-        // SwitchB ends the objective 2 s after its use, so the objective doesn't succeed on its own.
-        var timer = switches[1].gameObject.Add<EventAfterTime>(("timer", 2f));
+        // The relay's objective ends 2 s after the relay's use, not on the use itself.
+        InteractableObject relay = Switch("Relay", area, new Vector3(0, 0, 38));
+        var timer = relay.gameObject.Add<EventAfterTime>(("timer", 2f));
         Make.Get<UnityEvent>(timer, "runOnTimerEnd").AddListener(objectiveManager.ProgressToNextObjective);
-        Make.Get<UnityEvent>(switches[1], "onInteract").AddListener(timer.StartTimer);
+        Make.Get<UnityEvent>(relay, "onInteract").AddListener(timer.StartTimer);
 
         objectiveManager.objectives.AddRange(new Objective[]
         {
             Marker<ObjectiveReachObjective>("ReachPoint", area, new Vector3(0, 0, 20)),
             Make.Obj("ActivateSwitches", area).Add<ObjectiveActivateObjective>(("objects", new List<InteractableObject>(switches)),
+                ("hasWaypoint", true)),
+            Make.Obj("ActivateRelay", area).Add<ObjectiveActivateObjective>(("objects", new List<InteractableObject> { relay }),
                 ("succeedOnFinalInteract", false), ("hasWaypoint", true)),
             Make.Obj("DestroyCrates", area).Add<ObjectiveDestroyObjective>(("objects", new List<ObjectHealth>(objectiveObjects)),
                 ("hasWaypoint", true)),

@@ -79,10 +79,12 @@ public static partial class SortieScene
         GameObject deathScreen = Make.UI("DeathScreen", hud);
         Make.Text("DeathTitle", deathScreen.transform, "Mech destroyed");
         Make.Button("ResumeButton", pauseMenu.transform, menuButtons.Resume, "Resume");
-        Make.Button("RestartButton", pauseMenu.transform, menuButtons.Restart, "Restart");
+        // Restart plays the sortie from its start: the timer and this sortie's counts go back to 0.
+        UnityAction restart = () => { objectiveManager.ResetTimer(); ClearCurrentSortie(stats); menuButtons.Restart(); };
+        Make.Button("RestartButton", pauseMenu.transform, restart, "Restart");
         Make.Button("QuitToMenuButton", pauseMenu.transform, menuButtons.QuitToMenu, "Quit to menu");
         Make.Button("QuitGameButton", pauseMenu.transform, menuButtons.QuitGame, "Quit game");
-        Make.Button("DeathRestartButton", deathScreen.transform, menuButtons.Restart, "Restart");
+        Make.Button("DeathRestartButton", deathScreen.transform, restart, "Restart");
         Make.Button("DeathQuitButton", deathScreen.transform, menuButtons.QuitToMenu, "Quit to menu");
         pauseMenu.SetActive(false);
         deathScreen.SetActive(false);

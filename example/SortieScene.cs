@@ -21,4 +21,15 @@ public static partial class SortieScene
         BuildCombat();
         BuildObjectives();
     }
+
+    /// <summary>
+    /// Sets the four current-sortie counters back to 0, as Launch and Restart do.
+    /// </summary>
+    public static void ClearCurrentSortie(GlobalStatsManager stats)
+    {
+        stats.EnemiesKilledCurrentSortie = 0;
+        stats.ObjectsDestroyedCurrentSortie = 0;
+        stats.PlayerDeathsCurrentSortie = 0;
+        stats.SecretsFoundCurrentSortie = 0;
+    }
 }

@@ -352,13 +352,12 @@ public class PlayerController : MonoBehaviour
     }
 
     /// <summary>
-    /// Input is ignored while paused, so a release during pause leaves the previous pressed state
-    /// in place.
+    /// A press is ignored while paused; a release is always taken.
     /// </summary>
     private void OnBoost(InputValue value)
     {
-        // if pause menu not open
-        if (!uiAndMisc.MBF.IsPaused)
+        // if pause menu not open, or button let go
+        if (!uiAndMisc.MBF.IsPaused || !value.isPressed)
         {
             // if button pressed
             if (value.isPressed)
@@ -524,8 +523,8 @@ public class PlayerController : MonoBehaviour
 
     private void OnFireRight(InputValue value)
     {
-        // if pause menu not open
-        if (!uiAndMisc.MBF.IsPaused)
+        // if pause menu not open, or button let go
+        if (!uiAndMisc.MBF.IsPaused || !value.isPressed)
         {
             // if button pressed
             if(value.isPressed)
@@ -540,8 +539,8 @@ public class PlayerController : MonoBehaviour
     }
     private void OnFireLeft(InputValue value)
     {
-        // if pause menu not open
-        if (!uiAndMisc.MBF.IsPaused)
+        // if pause menu not open, or button let go
+        if (!uiAndMisc.MBF.IsPaused || !value.isPressed)
         {
             // if button pressed
             if (value.isPressed)
@@ -557,8 +556,8 @@ public class PlayerController : MonoBehaviour
 
     private void OnActivate(InputValue value)
     {
-        // if pause menu not open
-        if (!uiAndMisc.MBF.IsPaused)
+        // if pause menu not open, or button let go
+        if (!uiAndMisc.MBF.IsPaused || !value.isPressed)
         {
             // if button pressed
             if (value.isPressed)
@@ -729,7 +728,7 @@ public class PlayerController : MonoBehaviour
     }
 
     /// <summary>
-    /// Pause toggles even while paused, unlike the other handlers, which ignore input during pause.
+    /// Pause toggles even while paused, unlike the other handlers, which ignore presses during pause.
     /// </summary>
     private void OnPause(InputValue value)
     {

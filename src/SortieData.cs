@@ -56,9 +56,9 @@ public class SortieData : MonoBehaviour
 
     private void UpdateAllStats()
     {
-        // Best time is overwritten with the current timer on every save, not compared against the
-        // stored value.
-        bestTime = statsManager.GetTimer();
+        // A finish slower than the saved best time keeps the saved one; 0 means none saved yet.
+        bestTime = JsonUtility.FromJson<SortieStats>(File.ReadAllText("Data/sortieData.json")).f_bestTime;
+        if (bestTime == 0 || statsManager.GetTimer() < bestTime) bestTime = statsManager.GetTimer();
         secretsFound = statsManager.SecretsFoundCurrentSortie;
     }
 

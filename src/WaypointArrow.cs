@@ -160,8 +160,14 @@ public class WaypointArrow : MonoBehaviour
             // 64-pixel margin: a target closer than this to any screen edge counts as off screen.
             float borderSize = 64f;
             Vector3 targetPositionScreenPoint = Camera.main.WorldToScreenPoint(targetPosition);
-            // A target behind the camera can still project inside the screen and show as on
-            // screen.
+            // Behind the camera the projection comes out mirrored: turn it back and push it out to
+            // the screen's edge on the target's side, so it counts as off screen.
+            if (targetPositionScreenPoint.z < 0)
+            {
+                Vector3 centre = new Vector3(Screen.width, Screen.height, 0) / 2f;
+                Vector3 away = centre - targetPositionScreenPoint;
+                targetPositionScreenPoint = centre + away / Mathf.Max(Mathf.Abs(away.x) / centre.x, Mathf.Abs(away.y) / centre.y);
+            }
             if (targetPositionScreenPoint.x <= borderSize || targetPositionScreenPoint.x >= Screen.width - borderSize || targetPositionScreenPoint.y <= borderSize || targetPositionScreenPoint.y >= Screen.height - borderSize)
             {
                 waypointImage.sprite = offscreenSprite;

@@ -149,6 +149,10 @@ public class CombatTests : GameTest
         Assert.Contains("text DeathTitle: Mech destroyed", dead);
         Assert.Contains("cursor: None visible", dead);
         Assert.Equal(1, GlobalStatsManager.instance.PlayerDeaths);
+
+        Assert.Contains("[Scene] 001 Sortie loaded", Run("click DeathRestartButton"));
+        Assert.InRange(GlobalStatsManager.instance.GetTimer(), 0f, 0.05f);
+        Assert.Equal((1, 0), (GlobalStatsManager.instance.PlayerDeaths, GlobalStatsManager.instance.PlayerDeathsCurrentSortie));
     }
 
     [Fact]

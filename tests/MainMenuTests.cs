@@ -125,10 +125,13 @@ public class MainMenuTests : GameTest
     [Fact]
     public void LaunchLoadsTheSortieWithTheLoadout()
     {
-        GlobalStatsManager.instance.ResumeTimer();
+        GlobalStatsManager stats = GlobalStatsManager.instance;
+        stats.ResumeTimer();
+        (stats.EnemiesKilledCurrentSortie, stats.ObjectsDestroyedCurrentSortie, stats.PlayerDeathsCurrentSortie, stats.SecretsFoundCurrentSortie) = (1, 2, 3, 4);
         string launched = Run("click SortieButton", "click LoadoutButton", "click BulwarkButton", "click SecondaryMachineGunButton",
             Cancel, "release Cancel", "wait 1", "click LaunchButton", "wait 0.1");
-        Assert.InRange(GlobalStatsManager.instance.GetTimer(), 0.05f, 0.2f);
+        Assert.InRange(stats.GetTimer(), 0.05f, 0.2f);
+        Assert.Equal((0, 0, 0, 0), (stats.EnemiesKilledCurrentSortie, stats.ObjectsDestroyedCurrentSortie, stats.PlayerDeathsCurrentSortie, stats.SecretsFoundCurrentSortie));
         Assert.Contains("[FMOD] event:/UI/menu_playgame\n", launched);
         Assert.Contains("[Scene] 001 Sortie loaded", launched);
         Assert.Equal("001 Sortie", SceneManager.GetActiveScene().name);

@@ -67,12 +67,16 @@ public class ObjectiveTests : GameTest
         Assert.Equal("Interact with objectives", Objective());
         Assert.DoesNotContain("object ReachPoint", Run("show"));
 
+        Teleport(6, 32);
+        Run("press Activate", "release Activate", "wait 2.5");
+        Assert.Equal("Interact with objectives", Objective());
         Teleport(-6, 32);
         Run("press Activate", "release Activate", "wait 1.5");
         Assert.Contains("object SwitchAModel at (-6.00, 0.00, 32.00)", Run("show"));
-        Teleport(6, 32);
+        Assert.Equal("Interact with objective", Objective());
+        Teleport(0, 38);
         Run("press Activate", "release Activate", "wait 1.5");
-        Assert.Equal("Interact with objectives", Objective());
+        Assert.Equal("Interact with objective", Objective());
         Run("wait 0.6");
         Assert.Equal("Destroy objectives 0 / 2", Objective());
 
@@ -102,7 +106,7 @@ public class ObjectiveTests : GameTest
         Run("wait 0.1");
         Teleport(0, 0);
         Find<PlayerController>("Player").DoDamage(950);
-        Skip(6);
+        Skip(7);
         string shown = Run("show");
         Assert.Contains("[Steam] SetStat SORTIES_COMPLETE = 1", Printed);
         Assert.Contains("\"i_SortiesComplete\":1", Saved("globalStats.json"));
@@ -130,6 +134,15 @@ public class ObjectiveTests : GameTest
         shown = Run("click PostGameMenuButton", "click SortieButton", "click SortieSelectButton", "show");
         Assert.Contains("text InfoBestTime: " + time.Substring(16), shown);
         Assert.Contains("text InfoSecretsFound: 1", shown);
+
+        // A second, slower run counts from zero and keeps the first run's time as the best.
+        Run("press Cancel", "release Cancel", "click LaunchButton", "wait 3");
+        Skip(7);
+        shown = Run("wait 2", "show");
+        Assert.Contains("text PostGameObjectsDestroyedCurrentSortie: 0", shown);
+        Assert.Contains("text PostGameSecretsFoundCurrentSortie: 0", shown);
+        shown = Run("click PostGameMenuButton", "click SortieButton", "click SortieSelectButton", "show");
+        Assert.Contains("text InfoBestTime: " + time.Substring(16), shown);
     }
 
     [Fact]
@@ -154,6 +167,16 @@ public class ObjectiveTests : GameTest
         Assert.Equal(0, arrows[0].localEulerAngles.z, 1);
 
         Skip(2);
+        Teleport(6, 45);
+        shown = Run("wait 1", "show");
+        foreach (RectTransform arrow in Arrows())
+        {
+            Assert.Contains("image Waypoint(Clone): WaypointOffscreen " + At(arrow.position), shown);
+            Assert.True(arrow.position.y == 64 && arrow.position.x > 960 && arrow.position.x < 1856);
+        }
+
+        Teleport(0, 20);
+        Skip(1);
         Transform sentry = Find<EnemyBehaviourRefactor>("Sentry").transform;
         Assert.Single(Arrows());
         sentry.position += new Vector3(0, 0, 6);
@@ -183,7 +206,7 @@ public class ObjectiveTests : GameTest
     [Fact]
     public void CountdownFailsAtZeroAndArrivalThenCountsForNothing()
     {
-        Skip(4);
+        Skip(5);
         Run("wait 30");
         Assert.Equal("Reach Objective 0.00", Objective());
         Teleport(0, 55);
@@ -207,7 +230,7 @@ public class ObjectiveTests : GameTest
     [Fact]
     public void DestroyedTargetsLeaveTheCountAndTheirArrows()
     {
-        Skip(2);
+        Skip(3);
         Assert.Equal(2, Arrows().Length);
         Find<ObjectHealth>("SupplyCrate A").DoDamage(40);
         Run("wait 0.1");

@@ -169,9 +169,9 @@ public class PlayerTests : GameTest
     [Fact]
     public void PauseStopsTimeAndItsButtonsResumeRestartAndQuit()
     {
-        Launch();
-        string timer = Last(Run("press Pause", "show"), "text TimerText:");
-        string paused = Run("wait 1", "press FireRight", "press FireLeft", "press Boost", "press Activate", "show");
+        Launch("click PrimaryMachineGunButton");
+        string timer = Last(Run("press FireRight", "wait 0.2", "press Pause", "release FireRight", "show"), "text TimerText:");
+        string paused = Run("wait 1", "press FireLeft", "press Boost", "press Activate", "show");
         Assert.Contains("timeScale: 0 | cursor: None visible", paused);
         Assert.Contains("text PauseTitle: Paused", paused);
         Assert.Equal(timer, Last(paused, "text TimerText:"));
@@ -184,8 +184,12 @@ public class PlayerTests : GameTest
 
         Run("release Pause", "press Pause", "click ResumeButton");
         Assert.Equal(1, Time.timeScale);
+        GlobalStatsManager stats = GlobalStatsManager.instance;
+        (stats.EnemiesKilledCurrentSortie, stats.ObjectsDestroyedCurrentSortie, stats.PlayerDeathsCurrentSortie, stats.SecretsFoundCurrentSortie) = (1, 2, 3, 4);
         Assert.Contains("[Scene] 001 Sortie loaded", Run("release Pause", "press Pause", "click RestartButton"));
         Assert.Equal(1, Time.timeScale);
+        Assert.InRange(stats.GetTimer(), 0f, 0.05f);
+        Assert.Equal((0, 0, 0, 0), (stats.EnemiesKilledCurrentSortie, stats.ObjectsDestroyedCurrentSortie, stats.PlayerDeathsCurrentSortie, stats.SecretsFoundCurrentSortie));
         Assert.Contains("scene: 000 MainMenu | time: ", Run("release Pause", "press Pause", "click QuitToMenuButton", "show"));
         Assert.Equal(1, Time.timeScale);
         Launch();
