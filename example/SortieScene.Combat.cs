@@ -29,7 +29,7 @@ public static partial class SortieScene
         Make.Get<UnityEvent>(crate, "onDeath").AddListener(Make.Obj("Crate Debris", crate.transform).AddComponent<ParticleSystem>().Play);
         Destructible("Rock", new Vector3(26, 0, 4), 60, false).Set("persistOnDeath", true).Set("invincibilityTime", 0.5f);
         ObjectHealth barrel = Destructible("FuelBarrel", new Vector3(30, 0, 2), 20, false).Set("destroyOnDeath", true);
-        Detonate(barrel.gameObject, 100, 6);
+        Detonate(barrel.gameObject, 100, 6, "Default", "Player", "Destructible");
         objectiveObjects.Add(Destructible("SupplyCrate A", new Vector3(22, 0, -8), 40, false));
         objectiveObjects.Add(Destructible("SupplyCrate B", new Vector3(26, 0, -8), 40, false));
 
@@ -39,16 +39,19 @@ public static partial class SortieScene
         Drops(sentry.gameObject, true, false, false);
         objectiveEnemies.Add(sentry);
 
-        EnemyBehaviourRefactor chaser = Enemy("Chaser", new Vector3(36, 0, -6), 60, 3, 7, 5, Movement.Chase, Attack.Random);
+        // The chaser closes to 3 units; the bomber drives onto the player.
+        EnemyBehaviourRefactor chaser = Enemy("Chaser", new Vector3(36, 0, -6), 60, 3, 7, 5, Movement.Chase, Attack.Random)
+            .Set("distanceFromPlayer", 3f);
         Weapon(chaser, "Chaser Gun", 0.3f, Shot.Bullet, Firing.Semiautomatic, 10, 1);
         Weapon(chaser, "Chaser Rifle", -0.3f, Shot.Bullet, Firing.Burst, 5, 1);
         Drops(chaser.gameObject, true, true, true);
 
         EnemyBehaviourRefactor bomber = Enemy("Bomber", new Vector3(38, 0, 7), 40, 5, 7, 3, Movement.Chase, Attack.Simultaneous);
-        bomber.Set("usingNavMesh", true);
+        bomber.Set("usingNavMesh", true).Set("distanceFromPlayer", 0f);
         bomber.gameObject.AddComponent<NavMeshAgent>();
-        Weapon(bomber, "Bomber Charge", 0, Shot.Selfexplosion, Firing.Semiautomatic, 0, 1);
-        Detonate(bomber.gameObject, 150, 5);
+        // Once its charge is lit it runs half as fast again; its blast is meant for mechs, not crates.
+        Weapon(bomber, "Bomber Charge", 0, Shot.Selfexplosion, Firing.Semiautomatic, 0, 1).Set("movementSpeedMultiplierWhenFiring", 1.5f);
+        Detonate(bomber.gameObject, 150, 5, "Default", "Player");
 
         EnemyBehaviourRefactor turret = Enemy("Turret", new Vector3(54, 0, 0), 200, 0, 12, 12, Movement.None, Attack.Sequential);
         turret.Set("distanceFromPlayer", -1f);
@@ -95,9 +98,9 @@ public static partial class SortieScene
             .Set("primaryAmmoPack", primary).Set("secondaryAmmoPack", secondary);
     }
 
-    static void Detonate(GameObject go, float damage, float range)
+    static void Detonate(GameObject go, float damage, float range, params string[] layers)
     {
-        go.Add<DetonateOnDeath>(("detonationDamage", damage), ("detonationRange", range),
+        go.Add<DetonateOnDeath>(("detonationDamage", damage), ("detonationRange", range), ("layerMask", (LayerMask)LayerMask.GetMask(layers)),
             ("detonationDamageFalloff", AnimationCurve.Linear(0, 1, 1, 0.2f)),
             ("detonationParticle", Make.Obj(go.name + " Blast", go.transform).AddComponent<ParticleSystem>()));
     }
@@ -151,7 +154,7 @@ public static partial class SortieScene
     /// <summary>
     /// A weapon on the enemy's head, its barrel 2 units out in front, outside the enemy's collider.
     /// </summary>
-    static void Weapon(EnemyBehaviourRefactor enemy, string name, float x, Shot shot, Firing firing, float damage, float cooldown)
+    static EnemyWeapon Weapon(EnemyBehaviourRefactor enemy, string name, float x, Shot shot, Firing firing, float damage, float cooldown)
     {
         GameObject go = Make.Obj(name, Make.Get<List<GameObject>>(enemy, "headModels")[0].transform, new Vector3(x, 0, 0));
         GameObject barrel = Make.Obj(name + " Barrel", go.transform, new Vector3(0, 0, 2));
@@ -160,5 +163,6 @@ public static partial class SortieScene
             ("projectileDamage", damage), ("projectileSpeed", 20f), ("cooldownTriggerPull", cooldown), ("cooldownShot", 0.1f));
         Make.Get<object>(weapon, "wpnObj").Set("gunBarrel", barrel).Set("targetPosition", target);
         Make.Get<List<EnemyWeapon>>(enemy, "weapons").Add(weapon);
+        return weapon;
     }
 }

@@ -20,6 +20,12 @@ public class ApBar : MonoBehaviour
 
     public void SetAP(float ap)
     {
+        // A trail still running from an earlier hit would overwrite the new value.
+        if(isRunning)
+        {
+            StopCoroutine(damageCoroutine);
+            isRunning = false;
+        }
         apValueSlider.value = ap;
         apDamageSlider.value = ap;
     }

@@ -72,8 +72,8 @@ public class DetonateOnDeath : MonoBehaviour
             detonationParticle.Play();
         }
 
-        // Limited to 30 colliders. The layerMask field is not passed here, so every layer is hit.
-        int hits = Physics.OverlapSphereNonAlloc(transform.position, detonationRange, colliders);
+        // Limited to 30 colliders on the layers in layerMask.
+        int hits = Physics.OverlapSphereNonAlloc(transform.position, detonationRange, colliders, layerMask);
 
         if (hits > 0)
         {

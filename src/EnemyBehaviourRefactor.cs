@@ -151,9 +151,8 @@ public class EnemyBehaviourRefactor : MonoBehaviour
             transform.rotation = newRotation;
         }
 
-        // This reads the quaternion y component, not an angle in degrees, and AimIdle uses it as
-        // the centre of the sweep.
-        lastRotationY = transform.rotation.y;
+        // The heading in degrees; AimIdle uses it as the centre of the sweep.
+        lastRotationY = transform.rotation.eulerAngles.y;
 
         if (usingNavMesh)
         {
@@ -220,14 +219,17 @@ public class EnemyBehaviourRefactor : MonoBehaviour
     {
         if (movementType == MovementType.Chase)
         {
+            // The spot distanceFromPlayer short of the player, or where the enemy stands if it is
+            // already closer.
+            Vector3 destination = Vector3.MoveTowards(player.transform.position, transform.position, distanceFromPlayer);
             if (usingNavMesh)
             {
-                agent.SetDestination(player.transform.position);
+                agent.SetDestination(destination);
             }
             else
             {
                 transform.position =
-                Vector3.MoveTowards(transform.position, player.transform.position, values.baseSpeed * Time.deltaTime);
+                Vector3.MoveTowards(transform.position, destination, values.baseSpeed * Time.deltaTime);
             }
         }
     }
@@ -264,7 +266,7 @@ public class EnemyBehaviourRefactor : MonoBehaviour
         {
             headModels[0].transform.rotation =
             Quaternion.RotateTowards(headModels[0].transform.rotation, toRotation, values.aimSpeed * Time.deltaTime);
-            lastRotationY = headModels[0].transform.rotation.y;
+            lastRotationY = headModels[0].transform.rotation.eulerAngles.y;
         }
 
         targetDistance = Vector3.Distance(transform.position, player.transform.position);

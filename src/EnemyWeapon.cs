@@ -96,7 +96,7 @@ public class EnemyWeapon : MonoBehaviour
 
             firedBullet.SetActive(true);
             firedBullet.transform.position = wpnObj.gunBarrel.transform.position;
-            firedBullet.transform.localRotation = Quaternion.Euler(wpnObj.targetPosition.transform.position);
+            firedBullet.transform.localRotation = Quaternion.LookRotation(targetPosition - firedBullet.transform.position);
 
             //Setting the bullet controller attributes
             BulletController bullet = firedBullet.GetComponent<BulletController>();
@@ -129,7 +129,7 @@ public class EnemyWeapon : MonoBehaviour
                 StartCoroutine(TriggerPullCooldown());
             }
         }
-        else if (projectileType.Equals(EnemyProjectileType.Selfexplosion))
+        else if (projectileType.Equals(EnemyProjectileType.Selfexplosion) && !isOnTriggerPullCooldown)
         {
             enemy.SetSpeed(enemy.Speed * movementSpeedMultiplierWhenFiring, enemy.TurnSpeed);
             StartCoroutine(SelfExplosion());
@@ -157,7 +157,7 @@ public class EnemyWeapon : MonoBehaviour
 
                     firedBullet.SetActive(true);
                     firedBullet.transform.position = wpnObj.gunBarrel.transform.position;
-                    firedBullet.transform.localRotation = Quaternion.Euler(wpnObj.targetPosition.transform.position);
+                    firedBullet.transform.localRotation = Quaternion.LookRotation(targetPosition - firedBullet.transform.position);
 
                     //Setting the bullet controller attributes
                     BulletController bullet = firedBullet.GetComponent<BulletController>();

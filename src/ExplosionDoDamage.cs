@@ -56,12 +56,10 @@ public class ExplosionDoDamage
         ObjectHealth objHealth;
         EnemyBehaviourRefactor enemyBeh;
 
-        // The XOR with the null check makes a null collider with no component read as a match, so
-        // the name lookup below would then fail on it.
-        if (!(collider.TryGetComponent<PlayerController>(out playerController)
+        // A missing collider, or one with none of the three components, reports no damage.
+        if (collider == null || !(collider.TryGetComponent<PlayerController>(out playerController)
             || collider.TryGetComponent<ObjectHealth>(out objHealth)
-            || collider.TryGetComponent<EnemyBehaviourRefactor>(out enemyBeh))
-            ^ collider == null)
+            || collider.TryGetComponent<EnemyBehaviourRefactor>(out enemyBeh)))
             return false;
 
         Debug.Log("Collider: " + collider.name + "\tDamage: " + damage);        

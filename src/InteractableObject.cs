@@ -68,8 +68,7 @@ public class InteractableObject : MonoBehaviour
     }
 
     /// <summary>
-    /// Moves the model over timeToTranslate seconds; t can pass 1 before the last step, so the
-    /// final position may stop short of the end.
+    /// Moves the model over timeToTranslate seconds, ending exactly at the end position.
     /// </summary>
     private System.Collections.IEnumerator TranslateModel()
     {
@@ -84,6 +83,7 @@ public class InteractableObject : MonoBehaviour
             yield return null;
             t += Time.deltaTime / timeToTranslate;
         }
+        objectModel.transform.position = endPosition;
     }
 
     public bool AbleToInteract

@@ -21,14 +21,15 @@ public class Objective : MonoBehaviour
     PlayerController player;
 
     /// <summary>
-    /// Assumes a PlayerController exists in the scene; Update would throw on a null player
-    /// otherwise.
+    /// Assumes a PlayerController exists in the scene; LateUpdate would throw on a null player
+    /// otherwise. Awake and LateUpdate, not Start and Update, so that the objective types' own
+    /// Start and Update do not hide them.
     /// </summary>
-    private void Start()
+    private void Awake()
     {
         player = FindObjectOfType<PlayerController>();
     }
-    private void Update()
+    private void LateUpdate()
     {
         // Only the active objective fails when the player dies.
         if (player.GetAlive() == false && active is true && fail is false)

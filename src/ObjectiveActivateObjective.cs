@@ -66,7 +66,7 @@ public class ObjectiveActivateObjective : Objective
         {
             for (int i = 0; i < objects.Count; i++)
             {
-                if (hasWaypoint)
+                if (hasWaypoint && objects[i] != null)
                 {
                     multiObjectivePositions[i] = objects[i].transform.position;
                 }

@@ -55,17 +55,13 @@ public class ObjectiveDestroyEnemyCraft : Objective
         {
             for (int i = 0; i < enemies.Count; i++)
             {
-                if (hasWaypoint)
+                if (hasWaypoint && enemies[i] != null)
                 {
                     multiObjectivePositions[i] = enemies[i].transform.position;
                 }
 
-                // A destroyed enemy object counts as immediate success.
-                if (enemies[i] == null)
-                {
-                    success = true;
-                }
-                else if (enemies[i].ArmourPoints <= 0)
+                // A destroyed enemy object counts as killed.
+                if (enemies[i] == null || enemies[i].ArmourPoints <= 0)
                 {
                     if (ToggleDebug)
                         Debug.Log(enemies[i].EnemyName + " killed and removed");

@@ -53,17 +53,13 @@ public class ObjectiveDestroyObjective : Objective
         {
             for (int i = 0; i < objects.Count; i++)
             {
-                if (hasWaypoint)
+                if (hasWaypoint && objects[i] != null)
                 {
                     multiObjectivePositions[i] = objects[i].transform.position;
                 }
 
-                // A destroyed object counts as immediate success.
-                if (objects[i] == null)
-                {
-                    success = true;
-                }
-                else if (objects[i].Health <= 0)
+                // A destroyed object counts as destroyed.
+                if (objects[i] == null || objects[i].Health <= 0)
                 {
                     if (ToggleDebug)
                         Debug.Log(objects[i].name + " destroyed and removed");

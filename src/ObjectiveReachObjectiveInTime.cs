@@ -36,12 +36,13 @@ public class ObjectiveReachObjectiveInTime : Objective
 
         ObjectiveName = objname + status;
 
-        // A stopped timer is zeroed and marked failed, so once running it can only end by arrival.
+        // Once the countdown runs out the timer is zeroed and the objective fails, unless the player
+        // arrived first.
         if (timer > 0 && isTimerRunning is true)
         {
             timer -= Time.deltaTime;
         }
-        else
+        else if (success is false)
         {
             timer = 0;
             fail = true;

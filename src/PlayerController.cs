@@ -185,7 +185,7 @@ public class PlayerController : MonoBehaviour
         }
         GameObject newMech = Instantiate(stats.mechModel, playerModelParent.transform);
         newMech.transform.localPosition = Vector3.zero;
-        newMech.transform.rotation = Quaternion.identity;
+        newMech.transform.localRotation = Quaternion.identity;
         // Layer 8 and the Player tag are applied to the root and again to every child, because
         // Instantiate keeps the prefab's own layers on children.
         newMech.layer = 8;

@@ -112,7 +112,7 @@ public class PlayerWeapon : MonoBehaviour
 
         GameObject weaponModel = Instantiate(stats.weaponModel, transform);
         weaponModel.transform.localPosition = Vector3.zero;
-        weaponModel.transform.rotation = Quaternion.identity;
+        weaponModel.transform.localRotation = Quaternion.identity;
 
         // Layer 8 and the Player tag are applied to the model and to its direct children only.
         // Deeper descendants keep the prefab's layer and tag.
@@ -171,8 +171,8 @@ public class PlayerWeapon : MonoBehaviour
     public void Shoot()
     {
 
-        // A shot needs ammo and no active cooldown. isOnShotCooldown is never set in this class,
-        // so only the trigger-pull cooldown gates firing.
+        // A shot needs ammo and no active cooldown; isOnShotCooldown holds while a burst is under
+        // way.
         if (currentAmmunition > 0 && isOnTriggerPullCooldown == false && isOnShotCooldown == false)
         {
             if(toggleDebug == true)
@@ -190,7 +190,7 @@ public class PlayerWeapon : MonoBehaviour
 
             spawnedProjectile.SetActive(true);
             spawnedProjectile.transform.position = wpnObj.gunBarrel.transform.position;
-            spawnedProjectile.transform.localRotation = Quaternion.Euler(wpnObj.target.transform.forward);
+            spawnedProjectile.transform.localRotation = Quaternion.LookRotation(aimDirection - spawnedProjectile.transform.position);
 
             BulletController bulletController = spawnedProjectile.GetComponent<BulletController>();
             
@@ -210,7 +210,7 @@ public class PlayerWeapon : MonoBehaviour
             // Marks a fresh launch for BulletController.
             bulletController.JustFired = true;
 
-            if (Physics.Raycast(wpnObj.gunBarrel.transform.position, aimDirection, out RaycastHit hit, 100))
+            if (Physics.Raycast(wpnObj.gunBarrel.transform.position, aimDirection - wpnObj.gunBarrel.transform.position, out RaycastHit hit, 100))
             {
                 if(toggleDebug == true)
                 {
@@ -222,7 +222,7 @@ public class PlayerWeapon : MonoBehaviour
             {
                 if(toggleDebug == true)
                 {
-                    Debug.DrawLine(wpnObj.gunBarrel.transform.position, hit.point, Color.red, 4);
+                    Debug.DrawLine(wpnObj.gunBarrel.transform.position, wpnObj.gunBarrel.transform.position + 100 * bulletController.NormalizedDirection, Color.red, 4);
                 }
                 
             }
@@ -245,14 +245,16 @@ public class PlayerWeapon : MonoBehaviour
     }
 
     /// <summary>
-    /// Fires rounds more projectiles, for example 2 after the first for a 3-round burst. Ammo is
-    /// not rechecked inside the loop, so a burst can drive ammo below zero.
+    /// Fires rounds more projectiles, for example 2 after the first for a 3-round burst, stopping
+    /// early when the ammunition runs out.
     /// </summary>
     IEnumerator BurstShoot(int rounds)
     {
-        for (int i = 0; i < rounds; i++)
+        for (int i = 0; i < rounds && currentAmmunition > 0; i++)
         {
+            isOnShotCooldown = true;
             yield return new WaitForSeconds(cooldownShot);
+            isOnShotCooldown = false;
 
             if(toggleDebug == true)
             {
@@ -265,7 +267,7 @@ public class PlayerWeapon : MonoBehaviour
 
             spawnedProjectile.SetActive(true);
             spawnedProjectile.transform.position = wpnObj.gunBarrel.transform.position;
-            spawnedProjectile.transform.localRotation = Quaternion.Euler(wpnObj.target.transform.forward);
+            spawnedProjectile.transform.localRotation = Quaternion.LookRotation(aimDirection - spawnedProjectile.transform.position);
             
             BulletController bulletController = spawnedProjectile.GetComponent<BulletController>();
             
@@ -285,7 +287,7 @@ public class PlayerWeapon : MonoBehaviour
             bulletController.NormalizedDirection = (aimDirection - spawnedProjectile.transform.position).normalized;
             bulletController.JustFired = true;
 
-            if (Physics.Raycast(wpnObj.gunBarrel.transform.position, aimDirection, out RaycastHit hit, 100))
+            if (Physics.Raycast(wpnObj.gunBarrel.transform.position, aimDirection - wpnObj.gunBarrel.transform.position, out RaycastHit hit, 100))
             {
                 if(toggleDebug == true)
                 {
@@ -298,7 +300,7 @@ public class PlayerWeapon : MonoBehaviour
             {
                 if(toggleDebug == true)
                 {
-                    Debug.DrawLine(wpnObj.gunBarrel.transform.position, hit.point, Color.red, 4);
+                    Debug.DrawLine(wpnObj.gunBarrel.transform.position, wpnObj.gunBarrel.transform.position + 100 * bulletController.NormalizedDirection, Color.red, 4);
                 }
                 
             }

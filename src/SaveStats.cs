@@ -48,7 +48,8 @@ public class SaveStats : MonoBehaviour
 
     public void LoadData()
     {
-        // Throws if the file has never been saved, so SaveData must run before the first load.
+        // Before the first save there is no file, and the totals stay at zero.
+        if (!File.Exists("Data/globalStats.json")) return;
         GlobalStats globalStats = JsonUtility.FromJson<GlobalStats>(File.ReadAllText("Data/globalStats.json"));
 
         statsManager.EnemiesKilled = globalStats.i_EnemiesKilled;

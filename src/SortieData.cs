@@ -2,8 +2,8 @@ using UnityEngine;
 using System.IO;
 
 /// <summary>
-/// One sortie's record; save and load both use the same fixed relative path, so every instance
-/// shares one file.
+/// One sortie's record, saved to and loaded from its own file under Data/, named by the sortie's
+/// index.
 /// </summary>
 public class SortieData : MonoBehaviour
 {
@@ -57,10 +57,15 @@ public class SortieData : MonoBehaviour
     private void UpdateAllStats()
     {
         // A finish slower than the saved best time keeps the saved one; 0 means none saved yet.
-        bestTime = JsonUtility.FromJson<SortieStats>(File.ReadAllText("Data/sortieData.json")).f_bestTime;
+        bestTime = File.Exists(DataPath) ? JsonUtility.FromJson<SortieStats>(File.ReadAllText(DataPath)).f_bestTime : 0;
         if (bestTime == 0 || statsManager.GetTimer() < bestTime) bestTime = statsManager.GetTimer();
         secretsFound = statsManager.SecretsFoundCurrentSortie;
     }
+
+    /// <summary>
+    /// This sortie's save file, e.g. Data/sortieData0.json for index 0.
+    /// </summary>
+    private string DataPath => "Data/sortieData" + sortieIndex + ".json";
 
     /// <summary>
     /// Field names are the JSON keys; renaming them makes existing files load with defaults.
@@ -80,13 +85,14 @@ public class SortieData : MonoBehaviour
         SortieStats stats = new SortieStats {s_sortieName = sortieName, i_sortieIndex = sortieIndex, b_unlocked = unlocked, f_bestTime = bestTime, i_secretsFound = secretsFound};
         string json = JsonUtility.ToJson(stats);
         // Throws if the Data folder does not exist relative to the working directory.
-        File.WriteAllText("Data/sortieData.json", json);
+        File.WriteAllText(DataPath, json);
     }
 
     public void LoadSortieData()
     {
-        // Throws if the file is missing; there is no fallback to defaults.
-        string rawData = File.ReadAllText("Data/sortieData.json");
+        // Before the first save there is no file, and the values set on the object stay.
+        if (!File.Exists(DataPath)) return;
+        string rawData = File.ReadAllText(DataPath);
         SortieStats stats = JsonUtility.FromJson<SortieStats>(rawData);
         sortieName = stats.s_sortieName;
         sortieIndex = stats.i_sortieIndex;

@@ -22,15 +22,15 @@ public class SortieInfoScreen : MonoBehaviour
         sortieData.LoadSortieData();
         sortieNameText.text = sortieData.SortieName;
 
-        float timeInSeconds = sortieData.ParTime;
+        // Rounded to hundredths first, so 59.999 s carries over and shows as 01:00.00.
+        float timeInSeconds = Mathf.Round(sortieData.ParTime * 100) / 100;
         float minutes = Mathf.FloorToInt(timeInSeconds / 60);
         float seconds = Mathf.FloorToInt(timeInSeconds % 60);
         // Shows hundredths, though named milliseconds: 185.25 s gives 03:05.25.
         float milliseconds = (timeInSeconds % 1) * 100;
-        // The "00" format rounds the fraction, so 0.999 shows as 100 rather than 99.
         parTimeText.text = string.Format("{0:00}:{1:00}.{2:00}", minutes, seconds, milliseconds);
 
-        float timeInSeconds2 = sortieData.BestTime;
+        float timeInSeconds2 = Mathf.Round(sortieData.BestTime * 100) / 100;
         float minutes2 = Mathf.FloorToInt(timeInSeconds2 / 60);
         float seconds2 = Mathf.FloorToInt(timeInSeconds2 % 60);
         float milliseconds2 = (timeInSeconds2 % 1) * 100;

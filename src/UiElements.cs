@@ -47,9 +47,9 @@ public class UiElements : MonoBehaviour
 
         currentObjectiveUI.GetComponent<TextMeshProUGUI>().SetText(objectiveString);
 
-        float time = objectiveManager.GetTimer();
-        // For example, 125.37 seconds shows as 02:05.37. The third field is hundredths, even
-        // though the variable is named milli.
+        float time = Mathf.Round(objectiveManager.GetTimer() * 100) / 100;
+        // For example, 125.37 seconds shows as 02:05.37, and 59.999 carries over to 01:00.00. The
+        // third field is hundredths, even though the variable is named milli.
         float minutes = Mathf.FloorToInt(time / 60);
         float seconds = Mathf.FloorToInt(time % 60);
         float milli = (time % 1) * 100;

@@ -86,18 +86,24 @@ public class CombatTests : GameTest
         Place(30, -6);
         Assert.Matches("Chaser (Gun|Rifle) says", Run("wait 1"));
         Assert.True(At("Chaser").x < 34);
+        Run("wait 0.5");
+        Assert.Equal(3, Vector3.Distance(At("Chaser"), player.transform.position), 1);
         Assert.DoesNotContain("ACH_STEALTHKILL", Fire(At("Chaser").x, -6));
         Assert.Equal(1, GlobalStatsManager.instance.EnemiesKilled);
 
-        Place(38, 1);
+        // The bomber runs half as fast again once lit, and its blast spares the fuel barrel.
+        Place(35, 2);
         float ap = player.GetCurrentAP();
         Run("wait 0.5");
         Assert.Equal(player.transform.position, Find<UnityEngine.AI.NavMeshAgent>("Bomber").destination);
         Assert.True(At("Bomber").z < 5);
-        Run("wait 1.5");
+        Run("wait 0.2");
+        Assert.Equal(7.5f, Find<EnemyBehaviourRefactor>("Bomber").Speed);
+        Run("wait 1.3");
         Assert.True(Find<ParticleSystem>("Bomber Blast").isPlaying);
         Assert.Equal(0, Find<EnemyBehaviourRefactor>("Bomber").ArmourPoints);
         Assert.True(player.GetCurrentAP() < ap - 100);
+        Assert.Equal(20, Find<ObjectHealth>("FuelBarrel").Health);
     }
 
     [Fact]

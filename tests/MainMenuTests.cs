@@ -75,13 +75,13 @@ public class MainMenuTests : GameTest
     [Fact]
     public void SortieSelectShowsTheSavedSortie()
     {
-        Save("sortieData.json", "{\"s_sortieName\":\"Ridge Run\",\"i_sortieIndex\":0,\"b_unlocked\":true,\"f_bestTime\":125.5,\"i_secretsFound\":2}");
+        Save("sortieData0.json", "{\"s_sortieName\":\"Ridge Run\",\"i_sortieIndex\":0,\"b_unlocked\":true,\"f_bestTime\":125.5,\"i_secretsFound\":2}");
         string shown = Run("click SortieButton", "click SortieSelectButton", "show");
         Assert.Contains("text InfoSortieName: Ridge Run\ntext InfoParTime: 03:00.00\ntext InfoBestTime: 02:05.50\n", shown);
         Assert.Contains("text InfoSecretsFound: 2\n", shown);
 
         // Opening it again refreshes the listed sorties from the save.
-        Save("sortieData.json", "{\"s_sortieName\":\"Ridge Run\",\"i_sortieIndex\":0,\"b_unlocked\":true,\"f_bestTime\":99,\"i_secretsFound\":3}");
+        Save("sortieData0.json", "{\"s_sortieName\":\"Ridge Run\",\"i_sortieIndex\":0,\"b_unlocked\":true,\"f_bestTime\":99,\"i_secretsFound\":3}");
         Run(Cancel, "release Cancel", "click SortieSelectButton");
         Assert.Equal((99f, 3), (Find<SortieData>("Sortie1").BestTime, Find<SortieData>("Sortie1").SecretsFound));
     }

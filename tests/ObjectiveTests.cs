@@ -129,7 +129,7 @@ public class ObjectiveTests : GameTest
         shown = Run("move 1 0", "wait 1", "show");
         Assert.Contains(time, shown);
         Assert.Equal(stopped, Player.position);
-        Assert.Contains("\"i_secretsFound\":1", Saved("sortieData.json"));
+        Assert.Contains("\"i_secretsFound\":1", Saved("sortieData0.json"));
 
         shown = Run("click PostGameMenuButton", "click SortieButton", "click SortieSelectButton", "show");
         Assert.Contains("text InfoBestTime: " + time.Substring(16), shown);
@@ -225,17 +225,36 @@ public class ObjectiveTests : GameTest
         Run("press Activate", "release Activate", "wait 1.5", "press Activate", "release Activate", "wait 1.5");
         Assert.Contains("object SwitchAModel at (-6.00, 0.00, 32.00)", Run("show"));
         Assert.Equal("Interact with objectives", Objective());
+
+        // The player's death fails the active objective alone.
+        Find<PlayerController>("Player").DoDamage(1000);
+        Run("wait 0.1");
+        Assert.True(Find<ObjectiveActivateObjective>("ActivateSwitches").fail);
+        Assert.False(Find<ObjectiveActivateObjective>("ActivateRelay").fail);
     }
 
     [Fact]
     public void DestroyedTargetsLeaveTheCountAndTheirArrows()
     {
-        Skip(3);
+        // A switch removed from the scene ends its objective.
+        Skip(1);
+        Object.Destroy(Find<InteractableObject>("SwitchA").gameObject);
+        Run("wait 0.1");
+        Assert.Equal("Interact with objective", Objective());
+
+        // A crate removed from the scene counts as destroyed.
+        Skip(1);
         Assert.Equal(2, Arrows().Length);
-        Find<ObjectHealth>("SupplyCrate A").DoDamage(40);
+        Object.Destroy(Find<ObjectHealth>("SupplyCrate A").gameObject);
         Run("wait 0.1");
         Assert.Equal("Destroy objectives 1 / 2", Objective());
         Vector3 b = Find<ObjectHealth>("SupplyCrate B").transform.position;
         Assert.Equal(Heading(b), Assert.Single(Arrows()).localEulerAngles.z, 1);
+
+        Find<ObjectHealth>("SupplyCrate B").DoDamage(40);
+        Run("wait 0.1");
+        Object.Destroy(Find<EnemyBehaviourRefactor>("Sentry").gameObject);
+        Run("wait 0.1");
+        Assert.Equal("Reach Objective 30", Objective());
     }
 }

@@ -243,6 +243,10 @@ public class PlayerTests : GameTest
         }
         Assert.Equal(3, times.Count);
         Assert.All(new[] { times[1] - times[0], times[2] - times[1] }, gap => Assert.InRange(gap, 0.049f, 0.07f));
+
+        // A second pull while the burst is under way fires nothing more.
+        Assert.Equal(3, Count(Run("release FireRight", "press FireRight", "release FireRight", "press FireRight", "wait 0.3"), "BANG"));
+        Assert.Equal(114, Player.primaryWeapon.CurrentAmmunition);
     }
 
     [Fact]

@@ -39,4 +39,20 @@ public class StartTests : GameTest
         Assert.Same(GlobalStatsManager.instance, stats);
         Assert.Equal(new[] { 7, 3, 2, 1, 4 }, new[] { stats.EnemiesKilled, stats.ObjectsDestroyed, stats.PlayerDeaths, stats.SecretsFound, stats.SortiesComplete });
     }
+
+    /// <summary>
+    /// With no Data/ at all, the stats start at zero and the sortie screen shows its own values.
+    /// </summary>
+    [Fact]
+    public void TheFirstStartBeforeAnySaveOpensEveryScreen()
+    {
+        System.IO.Directory.Delete(System.IO.Path.Combine(folder, "Data"), true);
+        int mark = Printed.Length;
+        Engine.Reset();
+        Game.Start();
+        string shown = Run("click SortieButton", "click SortieSelectButton", "show");
+        Assert.DoesNotContain("Exception", Printed.Substring(mark));
+        Assert.Equal(0, GlobalStatsManager.instance.EnemiesKilled);
+        Assert.Contains("text InfoParTime: 03:00.00\ntext InfoBestTime: 00:00.00\n", shown);
+    }
 }

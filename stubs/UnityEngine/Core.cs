@@ -250,13 +250,22 @@ namespace UnityEngine
         }
     }
 
+    public class MissingReferenceException : Exception
+    {
+        public MissingReferenceException(string type) : base("The object of type '" + type + "' has been destroyed but you are still trying to access it.") { }
+    }
+
     public class Component : Object
     {
         internal GameObject m_GameObject;
         internal bool awoken, started, enableCalled;
 
         public GameObject gameObject => m_GameObject;
-        public Transform transform => m_GameObject.transform;
+
+        /// <summary>
+        /// Throws once the component is destroyed, as in Unity.
+        /// </summary>
+        public Transform transform => destroyed ? throw new MissingReferenceException(GetType().Name) : m_GameObject.transform;
 
         public override string name
         {
