@@ -44,7 +44,7 @@ public class StartTests : GameTest
     /// With no Data/ at all, the stats start at zero and the sortie screen shows its own values.
     /// </summary>
     [Fact]
-    public void TheFirstStartBeforeAnySaveOpensEveryScreen()
+    public void TheFirstStartBeforeAnySaveBeginsAtZeroAndOpensTheSortieScreen()
     {
         System.IO.Directory.Delete(System.IO.Path.Combine(folder, "Data"), true);
         int mark = Printed.Length;
