@@ -5,7 +5,7 @@ using UnityEngine.SceneManagement;
 using Xunit;
 
 /// <summary>
-/// The main menu's jobs (issue 3), played with typed commands from the start.
+/// The main menu's jobs, played with typed commands from the start.
 /// </summary>
 public class MainMenuTests : GameTest
 {

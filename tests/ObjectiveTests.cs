@@ -5,7 +5,7 @@ using Xunit;
 using Object = UnityEngine.Object;
 
 /// <summary>
-/// Issue 6: the objectives in order, sortie complete and the post-game menu, waypoints, the trigger
+/// The objectives in order, sortie complete and the post-game menu, waypoints, the trigger
 /// volume; each test launches the sortie from the main menu.
 /// </summary>
 public class ObjectiveTests : GameTest

@@ -9,7 +9,7 @@ using UnityEngine.InputSystem;
 using Xunit;
 
 /// <summary>
-/// Issue 4: the player's mech, its weapons, the HUD, the pause menu and the tools, from the main
+/// The player's mech, its weapons, the HUD, the pause menu and the tools, from the main
 /// menu's Launch.
 /// </summary>
 public class PlayerTests : GameTest
