@@ -31,7 +31,7 @@ public class ItemJuicify : MonoBehaviour
             // PingPong sweeps 0 to 1 and back, so the height ranges from the start position to
             // bobHeight above it.
             var bobOffset = Mathf.PingPong(Time.time * bobsPerSecond, 1) * bobHeight;
-            this.gameObject.transform.position = new Vector3(initPosition.x, initPosition.y + 1 * bobOffset, initPosition.z);
+            this.gameObject.transform.position = new Vector3(initPosition.x, initPosition.y + bobOffset, initPosition.z);
         }
     }
 }

@@ -18,11 +18,6 @@ public class MenuButtonFunctions : MonoBehaviour
     [SerializeField] UnityEvent OnPauseEvent;
     [SerializeField] UnityEvent OnPostgameEvent;
 
-    private void Awake()
-    {
-        bool a = SceneManager.GetActiveScene().name == "000 MainMenu";
-    }
-
     /// <summary>
     /// Restores time scale to 1 and hides the cursor while keeping it confined to the window.
     /// </summary>
@@ -69,14 +64,14 @@ public class MenuButtonFunctions : MonoBehaviour
         SceneManager.LoadSceneAsync(scene);
     }
 
-    public void LoadScene(string x)
+    public void LoadScene(string sceneName)
     {
-        SceneManager.LoadSceneAsync(x);
+        SceneManager.LoadSceneAsync(sceneName);
     }
 
-    public void PrepScene(string x)
+    public void PrepScene(string sceneName)
     {
-        scene = x;
+        scene = sceneName;
     }
 
     /// <summary>

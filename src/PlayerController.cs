@@ -292,7 +292,7 @@ public class PlayerController : MonoBehaviour
             fall = -4f;
 
         // basic movement system
-        userInput = (Vector3)(speedMultiplier * values.baseSpeed * move.action.ReadValue<Vector2>());
+        userInput = speedMultiplier * values.baseSpeed * move.action.ReadValue<Vector2>();
         currentSpeed = userInput.magnitude;
 
         controller.Move(Time.deltaTime * new Vector3(userInput.x, fall, userInput.y));

@@ -76,14 +76,14 @@ public class SettingsManager : MonoBehaviour
         StartCoroutine(SetLocale(localeId));
     }
 
-    private IEnumerator SetLocale(int _localeId)
+    private IEnumerator SetLocale(int localeId)
     {
         active = true;
         // SelectedLocale can only be set after localization has finished initializing.
         yield return LocalizationSettings.InitializationOperation;
         // localeId indexes AvailableLocales in the order localization lists them; an out-of-range
         // id throws here and leaves active stuck true, blocking all later changes.
-        LocalizationSettings.SelectedLocale = LocalizationSettings.AvailableLocales.Locales[_localeId];
+        LocalizationSettings.SelectedLocale = LocalizationSettings.AvailableLocales.Locales[localeId];
         active = false;
     }
 
@@ -113,7 +113,7 @@ public class SettingsManager : MonoBehaviour
         SetPlayerVolume(values[6]);
         SetUIVolume(values[7]);
 
-        for (int i = 0; i < 8; i++)
+        for (int i = 0; i < values.Length; i++)
         {
             // Needs at least eight entries in audioSliders, each carrying a Slider, or this
             // throws.
@@ -178,10 +178,10 @@ public class SettingsManager : MonoBehaviour
     {
         SetParameterValue("ui_volume", volume);
     }
-    public void SetSpeakerOptions(int _speakerOption)
+    public void SetSpeakerOptions(int speakerOption)
     {
         // The option index is sent as a float parameter value.
-        SetParameterValue("speaker_options", _speakerOption);
+        SetParameterValue("speaker_options", speakerOption);
     }
 
     //----------VIDEO SETTINGS----------
@@ -190,9 +190,9 @@ public class SettingsManager : MonoBehaviour
     {
     }
 
-    public void SetVSync(bool _vsync)
+    public void SetVSync(bool isOn)
     {
-        vsync = _vsync ? true : false;
+        vsync = isOn;
         // 1 syncs to every vertical blank, 0 turns vsync off.
         QualitySettings.vSyncCount = vsync ? 1 : 0;
     }
