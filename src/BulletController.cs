@@ -97,9 +97,9 @@ public class BulletController : MonoBehaviour
         }
     }
 
-    public void SetEnemyBullet(bool b)
+    public void SetEnemyBullet(bool isEnemyBullet)
     {
-        EnemyBullet = b;
+        EnemyBullet = isEnemyBullet;
     }
 
     private void Detonation()

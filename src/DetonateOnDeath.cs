@@ -18,20 +18,20 @@ public class DetonateOnDeath : MonoBehaviour
     private ParticleSystem detonationParticle;
 
     private ExplosionDoDamage edd = new ExplosionDoDamage();
-    private EnemyBehaviourRefactor nmeh;
-    private ObjectHealth objh;
+    private EnemyBehaviourRefactor enemy;
+    private ObjectHealth objectHealth;
     private Collider[] colliders = new Collider[30];
     private bool detonated = false;
 
     private void Start()
     {
-        if(TryGetComponent(out nmeh))
+        if(TryGetComponent(out enemy))
         {
-            nmeh = GetComponent<EnemyBehaviourRefactor>();
+            enemy = GetComponent<EnemyBehaviourRefactor>();
         }
-        if(TryGetComponent(out objh))
+        if(TryGetComponent(out objectHealth))
         {
-            objh = GetComponent<ObjectHealth>();
+            objectHealth = GetComponent<ObjectHealth>();
         }
     }
 
@@ -39,24 +39,24 @@ public class DetonateOnDeath : MonoBehaviour
     {
         // ObjectHealth takes priority; enemy armour is checked only when no ObjectHealth is
         // present.
-        if(objh != null)
+        if(objectHealth != null)
         {
-            if (objh.Health <= 0 && !detonated)
+            if (objectHealth.Health <= 0 && !detonated)
             {
                 Detonation();
             }
-            if(detonated && objh.Health > 0)
+            if(detonated && objectHealth.Health > 0)
             {
                 detonated = false;
             }
         }
-        else if(nmeh != null)
+        else if(enemy != null)
         {
-            if (nmeh.ArmourPoints <= 0 && !detonated)
+            if (enemy.ArmourPoints <= 0 && !detonated)
             {
                 Detonation();
             }
-            if (detonated && nmeh.ArmourPoints > 0)
+            if (detonated && enemy.ArmourPoints > 0)
             {
                 detonated = false;
             }

@@ -238,16 +238,16 @@ public class EnemyBehaviourRefactor : MonoBehaviour
     {
         // The ray starts 2 units above the enemy and aims 2 units higher again; its length is the
         // flat distance between the two positions.
-        Vector3 playerDir = transform.position;
-        playerDir.y += 2;
+        Vector3 rayOrigin = transform.position;
+        rayOrigin.y += 2;
 
-        Vector3 toPlayer = (player.transform.position - playerDir);
+        Vector3 toPlayer = (player.transform.position - rayOrigin);
         toPlayer.y += 2;
         toPlayer = toPlayer.normalized;
 
         RaycastHit hit;
 
-        if (Physics.Raycast(playerDir, toPlayer, out hit, 
+        if (Physics.Raycast(rayOrigin, toPlayer, out hit, 
             Vector3.Distance(transform.position, player.transform.position), sightlineLayerMask))
         {
             if (hit.collider.CompareTag("Player"))
@@ -462,17 +462,17 @@ public class EnemyBehaviourRefactor : MonoBehaviour
         }        
     }
     /// <summary>
-    /// i is move speed and j is turn speed; the agent is kept in sync when NavMesh is used.
+    /// The agent is kept in sync when NavMesh is used.
     /// </summary>
-    public void SetSpeed(float i, float j)
+    public void SetSpeed(float speed, float turnSpeed)
     {
-        values.baseSpeed = i;
-        values.turnSpeed = j;
+        values.baseSpeed = speed;
+        values.turnSpeed = turnSpeed;
 
         if (usingNavMesh)
         {
-            agent.speed = i;
-            agent.angularSpeed = j;
+            agent.speed = speed;
+            agent.angularSpeed = turnSpeed;
         }
     }
 

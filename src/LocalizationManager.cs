@@ -43,13 +43,13 @@ public class LocalizationManager : MonoBehaviour
         StartCoroutine(SetLocale(localeId));
     }
 
-    IEnumerator SetLocale(int _localeId)
+    IEnumerator SetLocale(int localeId)
     {
         active = true;
         // Waits for localization to initialise; the index must be within AvailableLocales or the
         // lookup throws.
         yield return LocalizationSettings.InitializationOperation;
-        LocalizationSettings.SelectedLocale = LocalizationSettings.AvailableLocales.Locales[_localeId];
+        LocalizationSettings.SelectedLocale = LocalizationSettings.AvailableLocales.Locales[localeId];
         active = false;
     }
 }

@@ -129,9 +129,9 @@ public class MenuManager : MonoBehaviour
     /// <summary>
     /// The enum state is used as a list index, e.g. a value of 2 plays the play-game sound.
     /// </summary>
-    public void SelectWithSpecialSound(SpecialSelectionSoundEnum ssse)
+    public void SelectWithSpecialSound(SpecialSelectionSoundEnum selectionSound)
     {
-        int soundIndex = (int)ssse.state;
+        int soundIndex = (int)selectionSound.state;
         RuntimeManager.PlayOneShot(specialSound[soundIndex]);
     }
 }

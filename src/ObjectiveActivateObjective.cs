@@ -99,7 +99,7 @@ public class ObjectiveActivateObjective : Objective
         }
     }
 
-    void SetInteractible(bool b)
+    void SetInteractible(bool ableToInteract)
     {
         if (objects.Count > 0)
         {
@@ -107,7 +107,7 @@ public class ObjectiveActivateObjective : Objective
             {
                 if (objects[i] != null)
                 {
-                    objects[i].AbleToInteract = b;
+                    objects[i].AbleToInteract = ableToInteract;
                 }
             }
         }

@@ -184,13 +184,11 @@ public class PlayerWeapon : MonoBehaviour
             // keeps values from its previous shot.
             GameObject spawnedProjectile = PoolManager.Instance.FireBullet();
 
-            // This is the target's world position, not a direction. The direction is derived
-            // later, relative to the barrel.
-            Vector3 aimDirection = wpnObj.target.transform.position;
+            Vector3 aimPoint = wpnObj.target.transform.position;
 
             spawnedProjectile.SetActive(true);
             spawnedProjectile.transform.position = wpnObj.gunBarrel.transform.position;
-            spawnedProjectile.transform.localRotation = Quaternion.LookRotation(aimDirection - spawnedProjectile.transform.position);
+            spawnedProjectile.transform.localRotation = Quaternion.LookRotation(aimPoint - spawnedProjectile.transform.position);
 
             BulletController bulletController = spawnedProjectile.GetComponent<BulletController>();
             
@@ -203,14 +201,14 @@ public class PlayerWeapon : MonoBehaviour
             bulletController.SplashDamage = splashDamage;
             bulletController.SplashRange = splashRange;
             bulletController.SplashFalloff = splashFalloff;
-            bulletController.Target = aimDirection;
+            bulletController.Target = aimPoint;
             bulletController.ToggleDebug = toggleDebug;
 
-            bulletController.NormalizedDirection = (aimDirection - spawnedProjectile.transform.position).normalized;
+            bulletController.NormalizedDirection = (aimPoint - spawnedProjectile.transform.position).normalized;
             // Marks a fresh launch for BulletController.
             bulletController.JustFired = true;
 
-            if (Physics.Raycast(wpnObj.gunBarrel.transform.position, aimDirection - wpnObj.gunBarrel.transform.position, out RaycastHit hit, 100))
+            if (Physics.Raycast(wpnObj.gunBarrel.transform.position, aimPoint - wpnObj.gunBarrel.transform.position, out RaycastHit hit, 100))
             {
                 if(toggleDebug == true)
                 {
@@ -263,11 +261,11 @@ public class PlayerWeapon : MonoBehaviour
 
             GameObject spawnedProjectile = PoolManager.Instance.FireBullet();
             
-            Vector3 aimDirection = wpnObj.target.transform.position;
+            Vector3 aimPoint = wpnObj.target.transform.position;
 
             spawnedProjectile.SetActive(true);
             spawnedProjectile.transform.position = wpnObj.gunBarrel.transform.position;
-            spawnedProjectile.transform.localRotation = Quaternion.LookRotation(aimDirection - spawnedProjectile.transform.position);
+            spawnedProjectile.transform.localRotation = Quaternion.LookRotation(aimPoint - spawnedProjectile.transform.position);
             
             BulletController bulletController = spawnedProjectile.GetComponent<BulletController>();
             
@@ -281,13 +279,13 @@ public class PlayerWeapon : MonoBehaviour
             bulletController.SplashRange = splashRange;
             bulletController.SplashFalloff = splashFalloff;
 
-            bulletController.Target = aimDirection;
+            bulletController.Target = aimPoint;
             bulletController.ToggleDebug = toggleDebug;
 
-            bulletController.NormalizedDirection = (aimDirection - spawnedProjectile.transform.position).normalized;
+            bulletController.NormalizedDirection = (aimPoint - spawnedProjectile.transform.position).normalized;
             bulletController.JustFired = true;
 
-            if (Physics.Raycast(wpnObj.gunBarrel.transform.position, aimDirection - wpnObj.gunBarrel.transform.position, out RaycastHit hit, 100))
+            if (Physics.Raycast(wpnObj.gunBarrel.transform.position, aimPoint - wpnObj.gunBarrel.transform.position, out RaycastHit hit, 100))
             {
                 if(toggleDebug == true)
                 {

@@ -26,15 +26,15 @@ public class SortieInfoScreen : MonoBehaviour
         float timeInSeconds = Mathf.Round(sortieData.ParTime * 100) / 100;
         float minutes = Mathf.FloorToInt(timeInSeconds / 60);
         float seconds = Mathf.FloorToInt(timeInSeconds % 60);
-        // Shows hundredths, though named milliseconds: 185.25 s gives 03:05.25.
-        float milliseconds = (timeInSeconds % 1) * 100;
-        parTimeText.text = string.Format("{0:00}:{1:00}.{2:00}", minutes, seconds, milliseconds);
+        // 185.25 s gives 03:05.25.
+        float hundredths = (timeInSeconds % 1) * 100;
+        parTimeText.text = string.Format("{0:00}:{1:00}.{2:00}", minutes, seconds, hundredths);
 
-        float timeInSeconds2 = Mathf.Round(sortieData.BestTime * 100) / 100;
-        float minutes2 = Mathf.FloorToInt(timeInSeconds2 / 60);
-        float seconds2 = Mathf.FloorToInt(timeInSeconds2 % 60);
-        float milliseconds2 = (timeInSeconds2 % 1) * 100;
-        bestTimeText.text = string.Format("{0:00}:{1:00}.{2:00}", minutes2, seconds2, milliseconds2);
+        float bestTimeInSeconds = Mathf.Round(sortieData.BestTime * 100) / 100;
+        float bestMinutes = Mathf.FloorToInt(bestTimeInSeconds / 60);
+        float bestSeconds = Mathf.FloorToInt(bestTimeInSeconds % 60);
+        float bestHundredths = (bestTimeInSeconds % 1) * 100;
+        bestTimeText.text = string.Format("{0:00}:{1:00}.{2:00}", bestMinutes, bestSeconds, bestHundredths);
 
         secretsFoundText.text = sortieData.SecretsFound.ToString();
     }

@@ -48,17 +48,16 @@ public class UiElements : MonoBehaviour
         currentObjectiveUI.GetComponent<TextMeshProUGUI>().SetText(objectiveString);
 
         float time = Mathf.Round(objectiveManager.GetTimer() * 100) / 100;
-        // For example, 125.37 seconds shows as 02:05.37, and 59.999 carries over to 01:00.00. The
-        // third field is hundredths, even though the variable is named milli.
+        // For example, 125.37 seconds shows as 02:05.37, and 59.999 carries over to 01:00.00.
         float minutes = Mathf.FloorToInt(time / 60);
         float seconds = Mathf.FloorToInt(time % 60);
-        float milli = (time % 1) * 100;
+        float hundredths = (time % 1) * 100;
 
-        timerUI.GetComponent<TextMeshProUGUI>().SetText(string.Format("{0:00}:{1:00}.{2:00}", minutes, seconds, milli));
+        timerUI.GetComponent<TextMeshProUGUI>().SetText(string.Format("{0:00}:{1:00}.{2:00}", minutes, seconds, hundredths));
 
-        string _speed = player.Speed.ToString("0.0");
+        string speed = player.Speed.ToString("0.0");
 
-        speedUI.GetComponent<TextMeshProUGUI>().SetText(_speed + " m/s");
+        speedUI.GetComponent<TextMeshProUGUI>().SetText(speed + " m/s");
     }
 
     

@@ -89,12 +89,12 @@ public class WaypointArrow : MonoBehaviour
 
     public Waypoint CreateWaypoint(Vector3 targetPosition)
     {
-        GameObject _waypointObject = Instantiate(waypointGameObject);
-        _waypointObject.SetActive(true);
+        GameObject waypointObject = Instantiate(waypointGameObject);
+        waypointObject.SetActive(true);
         // Passing false keeps the prefab's local layout under this canvas.
-        _waypointObject.transform.SetParent(transform, false);
+        waypointObject.transform.SetParent(transform, false);
 
-        Waypoint waypoint = new(targetPosition, _waypointObject, onscreenSprite, offscreenSprite, objectiveManager);
+        Waypoint waypoint = new(targetPosition, waypointObject, onscreenSprite, offscreenSprite, objectiveManager);
         waypointList.Add(waypoint);
         return waypoint;
     }
